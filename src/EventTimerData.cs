@@ -1,0 +1,6 @@
+using System;
+
+public class EventTimerData : EventArgs
+{
+	public DateTime m_Time = DateTime.Now;
+}
