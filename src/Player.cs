@@ -290,7 +290,7 @@ public abstract class Player
 	/// counters and GameData.min_bet(1) as the last bet. Through reset_next_bonus_time it also
 	/// moves the in-memory bonus timer three hours ahead; the other fields are left as they were.
 	/// </summary>
-	private void reset()
+	protected void reset()
 	{
 		PlayerPrefs.SetFloat("EXPERIENCE", 0f);
 		PlayerPrefs.SetFloat("MONETS", 5000f);
@@ -343,22 +343,22 @@ public abstract class Player
 	}
 
 	/// <summary>
-	/// True while the stored time still lies ahead, e.g. a time ten minutes from now gives 600
-	/// seconds and true. The two checks below work the same way.
+	/// True once the stored time has passed (the booster has expired), e.g. a time ten minutes
+	/// from now gives 600 seconds and false. The two checks below work the same way.
 	/// </summary>
 	public virtual bool get_if_triple_level_bonus_expire()
 	{
-		return m_triple_level_bonus_expire_time.Subtract(DateTime.Now).TotalSeconds > 0.0;
+		return m_triple_level_bonus_expire_time.Subtract(DateTime.Now).TotalSeconds <= 0.0;
 	}
 
 	public virtual bool get_if_double_earnings_expire()
 	{
-		return m_double_earnings_expire_time.Subtract(DateTime.Now).TotalSeconds > 0.0;
+		return m_double_earnings_expire_time.Subtract(DateTime.Now).TotalSeconds <= 0.0;
 	}
 
 	public virtual bool get_if_double_bonuses_expire()
 	{
-		return m_double_bonuses_expire_time.Subtract(DateTime.Now).TotalSeconds > 0.0;
+		return m_double_bonuses_expire_time.Subtract(DateTime.Now).TotalSeconds <= 0.0;
 	}
 
 	public virtual DateTime get_next_triple_level_bonus_time()
@@ -378,7 +378,7 @@ public abstract class Player
 
 	public virtual void reset_triple_level_bonus_time(bool init)
 	{
-		// With init the time is set to now, so the check above is false at once; otherwise it lies
+		// With init the time is set to now, so the check above is true at once; otherwise it lies
 		// 168 hours, seven days, ahead.
 		m_triple_level_bonus_expire_time = ((!init) ? DateTime.Now.AddHours(168.0) : DateTime.Now);
 	}

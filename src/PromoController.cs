@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using OnePF;
 using UnityEngine;
-using ZipUtils;
 using TMPro;
 
 #region Promo Controller

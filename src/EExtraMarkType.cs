@@ -1,0 +1,7 @@
+public enum EExtraMarkType
+{
+	mark,
+	wild,
+	scatter,
+	bonus
+}

@@ -1,0 +1,7 @@
+public enum ERotateDirection
+{
+	Down,
+	Up,
+	Left,
+	Right
+}

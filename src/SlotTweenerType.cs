@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class SlotTweenerType
+{
+	public ETweenType type;
+	public AnimationCurve curve;
+}

@@ -1,0 +1,49 @@
+// Stand-in for Unity's editor and serialization attributes: markers only, nothing reads them.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public class SerializeField : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class HideInInspector : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class MultilineAttribute : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class TooltipAttribute : Attribute
+	{
+		public TooltipAttribute(string tooltip) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class RangeAttribute : Attribute
+	{
+		public RangeAttribute(float min, float max) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class ExecuteInEditMode : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute
+	{
+		public RequireComponent(Type requiredComponent) { }
+	}
+}
