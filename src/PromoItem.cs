@@ -33,7 +33,6 @@ public class PromoItem : MonoBehaviour
 
         var nameStartPos = imageName.IndexOf("__");
         labelName.text = imageName.Substring(nameStartPos + 2, (imageName.Length - nameStartPos - 2) - PromoController.Extension.Length);
-        LoadFromCache(imageName);
         var values = PlayerPrefs.GetString(imageName).Split(' ');
         store_link  = values[0];
         package_name= values[2];
@@ -50,6 +49,7 @@ public class PromoItem : MonoBehaviour
         
         
         is_new = Convert.ToBoolean(values[1]);
+        LoadFromCache(imageName);
         if (is_new)
         {
             labelName.color = Color.green;

@@ -32,7 +32,7 @@ public abstract class UITweener : MonoBehaviour
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	// Gets or adds T on go and restarts it from the beginning (its delay included).
+	// Gets or adds T on go and restarts it from the beginning (its delay included), without the last run's receiver.
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
@@ -41,6 +41,8 @@ public abstract class UITweener : MonoBehaviour
 		comp.duration = duration;
 		comp.mTime = 0f;
 		comp.tweenFactor = 0f;
+		comp.eventReceiver = null;
+		comp.callWhenFinished = null;
 		comp.enabled = true;
 		return comp;
 	}

@@ -59,7 +59,7 @@ namespace UnityEngine
 				}
 			foreach (string message in new[] { "Update", "LateUpdate" })
 				foreach (Behaviour b in snapshot)
-					if (b.live && b.started)
+					if (b.live && b.started && !b.quiet)
 						Invoke(b, message, null);
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && c.frame != Time.frameCount)
@@ -258,8 +258,12 @@ namespace UnityEngine
 
 		internal static void Doom(Object obj, float t)
 		{
-			if (obj is not null)
-				doomed.Add((obj, now + t));
+			if (obj is null)
+				return;
+			doomed.Add((obj, now + t));
+			// A behaviour destroyed with no delay gets no more messages in this frame.
+			if (t <= 0f && obj is Behaviour b)
+				b.quiet = true;
 		}
 
 		/// <summary>Destroys at once: a component gets OnDisable then OnDestroy and leaves its object; a GameObject takes its components and all below it along and leaves its parent.</summary>

@@ -136,7 +136,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		internal bool on = true, awoken, started, live;
+		internal bool on = true, awoken, started, live, quiet;
 
 		/// <summary>A disabled behaviour gets no Start/Update/LateUpdate; a change sends OnEnable/OnDisable.</summary>
 		public bool enabled
