@@ -4,7 +4,8 @@
  * reel). While turning, Update moves the sprites towards the finish, wraps them to the start and
  * gives each wrapped sprite the strip's next mark. After its turn time (longer for later reels,
  * plus PrologRotation, shorter at a higher SPEED setting) the reel lands: the sprites return to
- * their rows with the result marks and OnBarababanStop is raised.
+ * their rows with the result marks and OnBarababanStop is raised. Stop cuts the turn short: the
+ * reel lands in its next frame, after the stop click's handlers have run.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -65,8 +66,7 @@ public class UIBaraban : MonoBehaviour
 
 	internal void Stop()
 	{
-		if (turning)
-			Land();
+		turn_time = 0f;
 	}
 
 	void Update()
