@@ -14,7 +14,7 @@ public class Window_OutOfCoins : WindowBase {
     public void OpenBuyCoins()
     {
         hide();
-        WindowManager.show_window(EGameWindow.wnd_add_found);    
+        WindowManager.show_window(EGameWindow.wnd_add_found, "Coins");    
     }
 
 }
