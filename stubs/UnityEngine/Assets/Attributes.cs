@@ -8,28 +8,6 @@ namespace UnityEngine
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class MultilineAttribute : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max) { }
-	}
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute
 	{

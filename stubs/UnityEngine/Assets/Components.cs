@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public bool mute;
 		public float volume = 1f;
 		public float pitch = 1f;
 		bool playing;
@@ -104,9 +103,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		/// <summary>The first camera in the scene.</summary>
-		public static Camera main => FindObjectOfType<Camera>();
-
 		/// <summary>Nothing is projected: the screen point is the world position.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position) => position;
 	}

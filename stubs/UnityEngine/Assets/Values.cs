@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
 		public static Color red => new Color(1, 0, 0);
 		public static Color green => new Color(0, 1, 0);
-		public static Color yellow => new Color(1, 1, 0);
 
 		/// <summary>Hue, saturation and value, each 0..1, to an opaque colour.</summary>
 		public static Color HSVToRGB(float H, float S, float V)
@@ -76,10 +75,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-
 		public static int Abs(int value) => Math.Abs(value);
-		public static float Abs(float f) => Math.Abs(f);
 		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static float Round(float f) => (float)Math.Round(f);
@@ -88,11 +84,6 @@ namespace UnityEngine
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => Clamp(value, 0, 1);
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Min(float a, float b) => a < b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
 		public static bool Approximately(float a, float b) => Math.Abs(a - b) <= 1e-5f * Math.Max(1, Math.Max(Math.Abs(a), Math.Abs(b)));
 	}
 

@@ -76,8 +76,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone => task.IsCompleted;
-
 		/// <summary>Null on success, else the failure's message.</summary>
 		public string error
 		{

@@ -158,8 +158,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value = null) =>
 			Engine.StartCoroutine(this, Engine.Invoke(this, methodName, value) as IEnumerator);
 
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
 		public static void print(object message) => Debug.Log(message);
 	}
 }

@@ -68,8 +68,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) => Data.ContainsKey(key);
 
-		public static void DeleteKey(string key) => Data.Remove(key);
-
 		public static void DeleteAll() => Data.Clear();
 	}
 }

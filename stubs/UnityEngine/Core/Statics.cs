@@ -37,21 +37,9 @@ namespace UnityEngine
 		public static float Range(float min, float max) => min + (max - min) * value;
 	}
 
-	public enum RuntimePlatform
-	{
-		WindowsPlayer,
-		LinuxPlayer,
-		OSXPlayer,
-		Android,
-		IPhonePlayer
-	}
-
 	public static class Application
 	{
 		public static bool isPlaying => true;
-
-		/// <summary>The game runs as on an Android device (the Android stand-ins answer its calls).</summary>
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 
 		/// <summary>Engine.DataFolder, created when missing.</summary>
 		public static string persistentDataPath => Directory.CreateDirectory(Engine.DataFolder).FullName;
@@ -90,11 +78,6 @@ namespace UnityEngine
 
 		/// <summary>True during the frame after Engine.ReleaseKey(key).</summary>
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-
-		/// <summary>A released key counts as pressed and released within that frame.</summary>
-		public static bool GetKeyDown(KeyCode key) => up.Contains(key);
-
-		public static bool GetKey(KeyCode key) => up.Contains(key);
 	}
 
 	public enum KeyCode
