@@ -11,6 +11,12 @@ using Xunit;
 /// </summary>
 public static class Game
 {
+	static Game()
+	{
+		// The promo list's fixed host is reached through this machine: no server unless a test starts one.
+		Engine.HttpProxy = "http://127.0.0.1:1";
+	}
+
 	public static string NewFolder()
 	{
 		return Path.Combine(Path.GetTempPath(), "slots-tests-" + Guid.NewGuid());

@@ -592,6 +592,7 @@ public class ShellTests
 	sealed class PromoServer : IDisposable
 	{
 		readonly Process process;
+		readonly string previous = Engine.HttpProxy;
 
 		public PromoServer(string folder)
 		{
@@ -610,7 +611,7 @@ public class ShellTests
 
 		public void Dispose()
 		{
-			Engine.HttpProxy = null;
+			Engine.HttpProxy = previous;
 			process.Kill();
 			process.WaitForExit();
 			process.Dispose();
