@@ -77,7 +77,9 @@ public class UIBaraban : MonoBehaviour
 		turn_time -= Time.deltaTime;
 		if (turn_time <= 0f)
 		{
-			Land();
+			// The reels land in their order, so the last one's stop ends the spin.
+			if (id == 0 || !UISlotController.instance.barabans[id - 1].turning)
+				Land();
 			return;
 		}
 

@@ -44,6 +44,9 @@ namespace UnityEngine
 		/// <summary>Engine.DataFolder, created when missing.</summary>
 		public static string persistentDataPath => Directory.CreateDirectory(Engine.DataFolder).FullName;
 
+		/// <summary>The asset bundles beside the build: Engine.ResourcesFolder/Bundles.</summary>
+		public static string streamingAssetsPath => Path.Combine(Engine.ResourcesFolder, "Bundles");
+
 		public static void OpenURL(string url)
 		{
 			Debug.Log("OpenURL: " + url);
