@@ -7,7 +7,7 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the game on the engine stand-in: the saved data in ./data (or the folder given), http through
-/// the proxy in the environment variable PROMO_PROXY (e.g. the promo server, http://127.0.0.1:8765),
+/// the proxy in the environment variable PROMO_PROXY, else the promo server's http://127.0.0.1:8765,
 /// the first scene, frames until the lobby is open, then one typed line at a time from the input:
 ///   send &lt;object path&gt; &lt;message&gt; [argument]   SendMessage, as NGUI delivers a click
 ///   key escape                                   releases the Escape key
@@ -21,7 +21,7 @@ public static class Program
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.DataFolder = Path.GetFullPath(args.Length > 0 ? args[0] : "data");
 		string proxy = Environment.GetEnvironmentVariable("PROMO_PROXY");
-		Engine.HttpProxy = string.IsNullOrEmpty(proxy) ? null : proxy;
+		Engine.HttpProxy = string.IsNullOrEmpty(proxy) ? "http://127.0.0.1:8765" : proxy;
 		bool lobby = false;
 		ScreenManager.OnScreenIsLoaded += screen => lobby |= screen == EScreen.lobby;
 		SceneBuilder.Build();
@@ -123,8 +123,13 @@ public static class Program
 	{
 		ScreenBase screen = ScreenManager.get_current_screen();
 		Player player = World.player;
+		string windows = string.Join("+", UnityEngine.Object.FindSceneObjectsOfType(typeof(WindowBase)).Cast<WindowBase>().Select(w => w.GetWindowType()));
+		if (windows.Length == 0)
+		{
+			windows = "none";
+		}
 		return string.Format("[screen {0}, windows {1}, coins {2:0.##}, crystals {3}, level {4}, experience {5:0.##}, bet {6:0.##}, lines {7}, free spins {8}]",
-			screen != null ? screen.GetScreenType().ToString() : "none", WindowManager.count_window_in_list(), player.get_monets(),
+			screen != null ? screen.GetScreenType().ToString() : "none", windows, player.get_monets(),
 			player.get_crystals_count(), player.get_level(), player.get_experience(), player.get_last_bet(), player.get_last_bet_lines(),
 			player.get_free_spins_count());
 	}

@@ -28,7 +28,7 @@ public class UIGrid : MonoBehaviour
 
 public class UIButtonColor : MonoBehaviour
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Disabled }
 
 	public State state;
 

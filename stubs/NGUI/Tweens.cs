@@ -22,7 +22,6 @@ public abstract class UITweener : MonoBehaviour
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
-	public float tweenFactor;
 	float mTime;
 
 	public void SetOnFinished(EventDelegate.Callback del)
@@ -40,7 +39,6 @@ public abstract class UITweener : MonoBehaviour
 			comp = go.AddComponent<T>();
 		comp.duration = duration;
 		comp.mTime = 0f;
-		comp.tweenFactor = 0f;
 		comp.eventReceiver = null;
 		comp.callWhenFinished = null;
 		comp.enabled = true;
@@ -66,14 +64,12 @@ public abstract class UITweener : MonoBehaviour
 			if (t > 1f)
 				t = 2f - t;
 		}
-		tweenFactor = t;
 		OnUpdate(Ease(t), false);
 	}
 
 	// Disabled first, so a finish callback may Begin this tween again.
 	void Finish()
 	{
-		tweenFactor = 1f;
 		enabled = false;
 		OnUpdate(1f, true);
 		EventDelegate.Execute(onFinished);

@@ -83,10 +83,8 @@ namespace UnityEngine
 	{
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 		}
 
-		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
 	}
 

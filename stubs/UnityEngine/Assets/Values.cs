@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static Color black => new Color(0, 0, 0);
 		public static Color white => new Color(1, 1, 1);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-		public static Color red => new Color(1, 0, 0);
 		public static Color green => new Color(0, 1, 0);
 
 		/// <summary>Hue, saturation and value, each 0..1, to an opaque colour.</summary>

@@ -43,7 +43,6 @@ namespace UnityEngine
 
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
-		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 down => new Vector3(0, -1, 0);
 
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);

@@ -86,15 +86,6 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None,
-		Backspace,
-		Tab,
-		Return,
-		Escape,
-		Space,
-		UpArrow,
-		DownArrow,
-		RightArrow,
-		LeftArrow,
-		Menu
+		Escape
 	}
 }
