@@ -9,7 +9,9 @@ using UnityEngine;
 /// Runs the game on the engine stand-in: the saved data in ./data (or the folder given), http through
 /// the proxy in the environment variable PROMO_PROXY, else the promo server's http://127.0.0.1:8765,
 /// the first scene, frames until the lobby is open, then one typed line at a time from the input:
-///   send &lt;object path&gt; &lt;message&gt; [argument]   SendMessage, as NGUI delivers a click
+///   send &lt;object path&gt; &lt;message&gt; [argument]   SendMessage, as NGUI delivers a click: not to an object
+///                                                whose collider is off, but a release (OnPress false)
+///                                                always to the object that took the press
 ///   key escape                                   releases the Escape key
 ///   wait &lt;seconds&gt;                              runs that many seconds of frames
 /// After each line it prints the game's state; it quits at the end of the input or when the game quits.
@@ -31,6 +33,7 @@ public static class Program
 		}
 		Console.WriteLine(State());
 		string line;
+		GameObject pressed = null;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			string[] words = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
@@ -43,7 +46,19 @@ public static class Program
 				}
 				else
 				{
-					go.SendMessage(words[2], words.Length > 3 ? Argument(go, words[2], words[3]) : null);
+					object argument = words.Length > 3 ? Argument(go, words[2], words[3]) : null;
+					bool release = words[2] == "OnPress" && false.Equals(argument) && go == pressed;
+					Collider collider = go.GetComponent<Collider>();
+					if (collider != null && !collider.enabled && !release)
+					{
+						Console.WriteLine(words[1] + " takes no clicks");
+						continue;
+					}
+					if (words[2] == "OnPress")
+					{
+						pressed = true.Equals(argument) ? go : null;
+					}
+					go.SendMessage(words[2], argument);
 					Engine.Frame();
 				}
 			}
@@ -123,7 +138,7 @@ public static class Program
 	{
 		ScreenBase screen = ScreenManager.get_current_screen();
 		Player player = World.player;
-		string windows = string.Join("+", UnityEngine.Object.FindSceneObjectsOfType(typeof(WindowBase)).Cast<WindowBase>().Select(w => w.GetWindowType()));
+		string windows = string.Join("+", UnityEngine.Object.FindSceneObjectsOfType(typeof(WindowBase)).Cast<WindowBase>().Select(w => w.name.Replace("(Clone)", "")));
 		if (windows.Length == 0)
 		{
 			windows = "none";

@@ -23,7 +23,8 @@ public static class SceneBuilder
 			Window<Window_ExtraPresent>(EGameWindow.wnd_extra_marks_present).gameObject,
 			Window<Window_Help>(EGameWindow.wnd_help).gameObject,
 			Window<Window_OutOfCoins>(EGameWindow.wnd_out_of_coins).gameObject,
-			Window<Window_RateUs>(EGameWindow.wnd_rate_us).gameObject
+			Window<Window_RateUs>(EGameWindow.wnd_rate_us).gameObject,
+			Window<WindowBase>(EGameWindow.wnd_promo).gameObject
 		};
 		foreach (GameObject prefab in prefabs)
 		{
@@ -70,7 +71,10 @@ public static class SceneBuilder
 		hud.bonusState = Child<TextMeshPro>(h, "Bonus");
 
 		Button(lobby, "WheelButton");
+		// The scratch cards stay off until the timed bonus unlocks them.
 		UIButton scratchCards = Button(lobby, "ScratchCardsButton");
+		scratchCards.SetState(UIButtonColor.State.Disabled, true);
+		scratchCards.GetComponent<BoxCollider>().enabled = false;
 
 		// The timed bonus: its button, timer, coin particles, prize panel and the four counter images.
 		BonusByTimerButton bonus = Child<BonusByTimerButton>(lobby, "BonusButton");
@@ -160,9 +164,13 @@ public static class SceneBuilder
 		sb.AddComponent<BoxCollider>();
 		spin.labelSpin = Child<TextMeshPro>(sb, "LabelSpin");
 		spin.labelHold = Child<TextMeshPro>(sb, "LabelHold");
-		spin.mask = Child<UISprite>(sb, "Mask").gameObject;
+		// The auto mode's mask and label start hidden, under a plain child that the button's lock leaves alone.
+		GameObject auto = Child(sb, "Auto");
+		spin.mask = Child<UISprite>(auto, "Mask").gameObject;
+		spin.mask.GetComponent<UISprite>().alpha = 0f;
 		SpinButtonManager hold = sb.AddComponent<SpinButtonManager>();
-		hold.labelAuto = Child<UILabel>(sb, "LabelAuto");
+		hold.labelAuto = Child<UILabel>(auto, "LabelAuto");
+		hold.labelAuto.alpha = 0f;
 		hold.labelSpin = Child<UILabel>(sb, "LabelFreeSpins");
 		hold.pressedTime = 1f;
 

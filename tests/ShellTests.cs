@@ -329,6 +329,8 @@ public class ShellTests
 		background.SendMessage("MoreGames");
 		Engine.Run(1f);
 		Assert.Equal(3, background.GetComponentsInChildren<PromoItem>().Length);
+		Part<PromoController>("Promo").SendMessage("OpenPromo");
+		Assert.Equal("wnd_promo(Clone)", UnityEngine.Object.FindObjectOfType<WindowBase>().name);
 	}
 
 	[Fact]

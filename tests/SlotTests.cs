@@ -95,6 +95,7 @@ public class SlotTests
 		GameObject button = GameObject.Find("SpinButton");
 		Collider bet = Find<Collider>("BetButton");
 		Random.InitState(1);
+		Assert.Equal(0f, Find<UILabel>("LabelAuto").alpha);
 		button.SendMessage("OnPress", true);
 		Engine.Run(1.5f);
 		Assert.True(UISpinButton.AutoMode);

@@ -40,10 +40,18 @@ public class UIButtonColor : MonoBehaviour
 
 public class UIButton : UIButtonColor
 {
+	// Follows the collider: a button without an enabled collider takes no clicks.
 	public bool isEnabled
 	{
-		get { return state != State.Disabled; }
-		set { if (value != isEnabled) SetState(value ? State.Normal : State.Disabled, true); }
+		get { Collider c = GetComponent<Collider>(); return c != null && c.enabled; }
+		set
+		{
+			Collider c = GetComponent<Collider>();
+			if (c == null || value == c.enabled)
+				return;
+			c.enabled = value;
+			SetState(value ? State.Normal : State.Disabled, true);
+		}
 	}
 }
 
