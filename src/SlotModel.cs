@@ -20,7 +20,6 @@ public class SlotModel
 	private Dictionary<int, MarkInfo> marks_info = new Dictionary<int, MarkInfo>();
 	private List<ReplaceInfo> replaces_info = new List<ReplaceInfo>();
 	private SpinResult spin_result;
-	private int atlases_inited;
 
 	public SlotModel()
 	{
@@ -59,15 +58,19 @@ public class SlotModel
 		}
 	}
 
+	/// <summary>
+	/// Calls on_inited once every mark has its atlas. A bundle's atlas first calls back with none,
+	/// so each mark counts once, when its atlas has arrived.
+	/// </summary>
 	public void InitAtlases(Action on_inited)
 	{
-		atlases_inited = 0;
+		List<MarkInfo> waiting = new List<MarkInfo>(marks_info.Values);
 		foreach (MarkInfo mark in marks_info.Values)
 		{
+			MarkInfo current = mark;
 			mark.DownloadAtlas(delegate()
 			{
-				atlases_inited++;
-				if (atlases_inited == marks_info.Count)
+				if (current.spriteAtlas != null && waiting.Remove(current) && waiting.Count == 0)
 					on_inited();
 			});
 		}

@@ -1,6 +1,7 @@
 /*
  * The marks a spin shows (per reel index, row by row) and what they pay: each active line 1..lines
- * pays bet times its mark's ration at the line's depth (LineInfo.CheckWonDeep).
+ * pays bet times its mark's ration at the line's depth (LineInfo.CheckWonDeep); the double earnings
+ * booster doubles the sum.
  */
 using System.Collections.Generic;
 
@@ -56,7 +57,8 @@ public class SpinResult
 		{
 			sum += won_line.score;
 		}
-		return sum;
+		// Double earnings pays twice while the booster lasts.
+		return World.player.get_if_double_earnings_expire() ? sum : sum * 2;
 	}
 
 	public Dictionary<EExtraMarkType, int> CheckExtraMark()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -285,8 +284,8 @@ public class ShellTests
 	[Fact]
 	public void J09_MoreGames_CachesPromosAndOpensStoreOrApp()
 	{
-		string served = Path.Combine(Root(), "stubs", "PromoServer", "promo");
-		using (PromoServer server = new PromoServer(served))
+		string served = Path.Combine(Game.Root(), "stubs", "PromoServer", "promo");
+		using (Game.PromoServer server = new Game.PromoServer(served))
 		{
 			Game.Start();
 			Engine.Run(1f);
@@ -491,7 +490,7 @@ public class ShellTests
 	{
 		string empty = Game.NewFolder();
 		Directory.CreateDirectory(empty);
-		using (PromoServer server = new PromoServer(empty))
+		using (Game.PromoServer server = new Game.PromoServer(empty))
 		{
 			Game.Start();
 			Engine.Run(1f);
@@ -578,45 +577,5 @@ public class ShellTests
 		Ready();
 		bonus.SendMessage("OnClick");
 		Engine.Run(8f);
-	}
-
-	static string Root()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Slots.slnx")))
-		{
-			dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-		}
-		return dir;
-	}
-
-	/// <summary>The promo server stand-in on a free port of 127.0.0.1, set as the WWW proxy while it runs.</summary>
-	sealed class PromoServer : IDisposable
-	{
-		readonly Process process;
-		readonly string previous = Engine.HttpProxy;
-
-		public PromoServer(string folder)
-		{
-			// The test's build configuration (bin/<configuration>/net10.0) is the server's too.
-			string configuration = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
-			string dll = Path.Combine(Root(), "stubs", "PromoServer", "bin", configuration, "net10.0", "PromoServer.dll");
-			var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-			start.ArgumentList.Add(dll);
-			start.ArgumentList.Add(folder);
-			start.ArgumentList.Add("0");
-			process = Process.Start(start);
-			string line = process.StandardOutput.ReadLine();
-			_ = process.StandardOutput.ReadToEndAsync();
-			Engine.HttpProxy = line.Substring(line.IndexOf("http://"));
-		}
-
-		public void Dispose()
-		{
-			Engine.HttpProxy = previous;
-			process.Kill();
-			process.WaitForExit();
-			process.Dispose();
-		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -234,7 +233,7 @@ public class ShopTests
 	[Fact]
 	public void J30_Resources_FromResourcesOrBundleToEveryCallerThenUnloaded()
 	{
-		Cache().Clear();
+		Game.CopyResources();
 		var got = new List<object>();
 		ResourcesDownloader.Download("game_box_2", EResourceType.texture, (s, e) => got.Add(s));
 		ResourcesDownloader.Download("game_box_2", EResourceType.texture, (s, e) => got.Add(s));
@@ -248,7 +247,6 @@ public class ShopTests
 		ResourcesDownloader.Download(name, EResourceType.texture, (s, e) => second.Add(s));
 		Assert.NotNull(GameObject.Find(name + "Res Downloader"));
 		Engine.Run(0.5f);
-		Utils.BundlesUrl = null;
 		Texture2D texture = Assert.IsType<Texture2D>(second.Single());
 		Assert.Equal(new object[] { null, texture }, first);
 		Assert.Equal(new[] { name, "48", "24" }, new[] { texture.name, texture.width.ToString(), texture.height.ToString() });
@@ -260,6 +258,14 @@ public class ShopTests
 		Engine.Frame();
 		Assert.Null(ResourcesDownloader.GetFromCache(name));
 		Assert.True(texture == null && box == null);
+
+		// MarksAtlas in a bundle: the reels are built only once every mark has its atlas.
+		string bundle = Directory.CreateDirectory(Path.Combine(Application.streamingAssetsPath, "MarksAtlas")).FullName;
+		File.Move(Path.Combine(Engine.ResourcesFolder, "Atlases", "MarksAtlas.prefab"), Path.Combine(bundle, "MarksAtlas.prefab"));
+		Game.ForgetResources();
+		UnityEngine.Random.InitState(1);
+		Game.OpenSlots();
+		Assert.All(UISlotController.instance.GetComponentsInChildren<UIBarabanSprite>(), s => Assert.NotNull(s.atlas));
 	}
 
 	[Fact]
@@ -464,7 +470,6 @@ public class ShopTests
 	[Fact]
 	public void Downloaders_ApplyWhatArrivesAndWebTexturesReportFailure()
 	{
-		Cache().Clear();
 		Transition.Set(true);
 		UITexture texture = Component<UITexture, UITextureDownloader>("game_box_1", d =>
 		{
@@ -494,15 +499,16 @@ public class ShopTests
 		Engine.Frame();
 		Assert.Null(ResourcesDownloader.GetFromCache("MarksAtlas"));
 
-		string name = Bundle(8, 4);
 		var got = new List<object>();
-		WebTextureDownloader.Download(Utils.BundlesUrl + name + "/" + name + ".png", (s, e) => got.Add(s));
-		WebTextureDownloader.Download(Utils.BundlesUrl + "missing.png", (s, e) => got.Add(s));
-		WebTextureDownloader.Download("", (s, e) => got.Add(s));
-		Utils.BundlesUrl = null;
-		Engine.Run(0.5f);
+		using (new Game.PromoServer(Path.Combine(Game.Root(), "stubs", "PromoServer", "promo")))
+		{
+			WebTextureDownloader.Download("http://otherapps.promo.example/gem_rush.png", (s, e) => got.Add(s));
+			WebTextureDownloader.Download("http://otherapps.promo.example/missing.png", (s, e) => got.Add(s));
+			WebTextureDownloader.Download("", (s, e) => got.Add(s));
+			Engine.Run(0.5f);
+		}
 		Assert.Equal(false, got[0]);
-		Assert.Equal(8, Assert.IsType<Texture2D>(got.Single(o => o is Texture2D)).width);
+		Assert.Equal(1, Assert.IsType<Texture2D>(got.Single(o => o is Texture2D)).width);
 		Assert.Equal(2, got.Count(o => false.Equals(o)));
 		Assert.Null(GameObject.Find("Web Downloader"));
 	}
@@ -622,20 +628,13 @@ public class ShopTests
 		return (float)typeof(AdsRate).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ads);
 	}
 
-	/// <summary>ResourcesDownloader's cache, which outlives Engine.Reset.</summary>
-	static IDictionary Cache()
-	{
-		return (IDictionary)typeof(ResourcesDownloader).GetField("cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-	}
-
-	/// <summary>A bundle folder of a new name holding that name's PNG; Utils.BundlesUrl points at its parent.</summary>
+	/// <summary>A bundle of a new name holding that name's PNG, in the streaming assets folder.</summary>
 	static string Bundle(int width, int height)
 	{
 		string name = "t3_" + Guid.NewGuid().ToString("N");
-		string folder = Directory.CreateDirectory(Path.Combine(Engine.DataFolder, "bundles", name)).FullName;
+		string folder = Directory.CreateDirectory(Path.Combine(Application.streamingAssetsPath, name)).FullName;
 		byte[] png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, (byte)width, 0, 0, 0, (byte)height, 8, 6, 0, 0, 0 };
 		File.WriteAllBytes(Path.Combine(folder, name + ".png"), png);
-		Utils.BundlesUrl = new Uri(Path.GetDirectoryName(folder) + "/").AbsoluteUri;
 		return name;
 	}
 

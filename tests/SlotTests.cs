@@ -70,6 +70,11 @@ public class SlotTests
 		Assert.Equal(2.25f, PlayerPrefs.GetFloat("TOTAL_BETS"));
 		Assert.Equal(1.5f, PlayerPrefs.GetFloat("TOTAL_WINS"));
 		Assert.Equal("1.5", Find<UILabel>("WinCoins").text);
+
+		// The same spin with double earnings on pays twice.
+		P.reset_double_earnings_time(false);
+		Spin(3);
+		Assert.Equal(5000f - 4.5f + 1.5f + 3f, P.get_monets());
 	}
 
 	[Fact]

@@ -24,10 +24,10 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-		/// <summary>Loads once per path and type: a second call gives the same object until it is unloaded or destroyed.</summary>
+		/// <summary>Loads once per folder, path and type: a second call gives the same object until it is unloaded or destroyed.</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			string key = path.ToLowerInvariant() + "|" + systemTypeInstance;
+			string key = Engine.ResourcesFolder + "|" + path.ToLowerInvariant() + "|" + systemTypeInstance;
 			if (cache.TryGetValue(key, out Object hit) && hit != null)
 				return hit;
 			string dir = Path.Combine(Engine.ResourcesFolder, Path.GetDirectoryName(path) ?? "");
