@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The saved player: every field lives in PlayerPrefs under Player's KEY_ names (times as
-/// DateTime.ToBinary strings) and is saved when it changes; the changes the base leaves silent
+/// The saved player: every field is read from PlayerPrefs under Player's KEY_ names (times as
+/// DateTime.ToBinary strings), and those the game changes are saved when they change; the changes the base leaves silent
 /// raise their events here with the old and the new value.
 /// </summary>
 public class LocalPlayer : Player
@@ -237,25 +237,6 @@ public class LocalPlayer : Player
 		base.update_num_bets(value);
 		Keep(KEY_NUM_BETS, m_num_bets);
 		return m_num_bets;
-	}
-
-	public override int update_play_times()
-	{
-		base.update_play_times();
-		Keep(KEY_PLAY_TIMES, m_play_times);
-		return m_play_times;
-	}
-
-	internal override void set_wheel_purchase_bonus(int value)
-	{
-		base.set_wheel_purchase_bonus(value);
-		Keep(KEY_WHEEL_PURCHASE_BONUS, m_wheel_purchase_bonus);
-	}
-
-	internal override void reset_first_pay_timer()
-	{
-		base.reset_first_pay_timer();
-		Keep(KEY_FIRST_PAY_TIMER_EXPIRE, m_first_purchase_timer);
 	}
 
 	internal override void update_total_bets(float value)

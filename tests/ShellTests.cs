@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 using GoogleMobileAds.Api;
 using OnePF;
 using TMPro;
@@ -166,6 +167,8 @@ public class ShellTests
 			Assert.True(loop.isPlaying && loop.loop);
 			Assert.Equal(("bonus_rotation", 0.5f, 1.2f), (loop.clip.name, loop.volume, loop.pitch));
 			Assert.Contains(sources.Skip(2), s => s.clip.name == "click" && s.isPlaying);
+			SoundManager.StopFX("click");
+			Assert.DoesNotContain(sources.Skip(2), s => s.isPlaying);
 			Engine.Run(2f);
 			Assert.DoesNotContain(sources.Skip(2), s => s.isPlaying);
 			SoundManager.StopFX("bonus_rotation");
@@ -176,9 +179,12 @@ public class ShellTests
 			Assert.DoesNotContain(Sources(), s => s.isPlaying && s.clip.name == "cash");
 			SoundManager.set_enable_music(false);
 			Assert.False(Sources()[0].isPlaying);
-			Assert.Equal((0, 0), (PlayerPrefs.GetInt("SOUND"), PlayerPrefs.GetInt("MUSIC")));
+			// Both stay off after a restart: the new start plays nothing, nor does a window opening.
+			Restart();
+			GameObject.Find("Hud").SendMessage("on_button_help");
+			Assert.DoesNotContain(UnityEngine.Object.FindSceneObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), s => s.isPlaying);
+			Game.Start(Engine.DataFolder);
 			Game.OpenSlots();
-			Assert.False(Sources()[0].isPlaying);
 			SoundManager.set_enable_music(true);
 			Assert.Equal("game_music", Sources()[0].clip.name);
 			Assert.True(Sources()[0].isPlaying);
@@ -214,6 +220,13 @@ public class ShellTests
 		Assert.Equal("wsb_off", Part<TextMeshPro>("Hud/Scatter").font.name);
 
 		LobbyHudHandler hud = Part<LobbyHudHandler>("Hud");
+		foreach ((string button, int[] depths) in new[] { ("on_button_buy", new[] { 5, 0, 0 }), ("on_button_shop", new[] { 0, 0, 5 }) })
+		{
+			hud.SendMessage(button);
+			Engine.Run(1f);
+			Assert.Equal(depths, UnityEngine.Object.FindObjectOfType<Window_BuyCoins>().Tabs.Select(t => t.depth));
+			Back();
+		}
 		hud.SendMessage("on_button_gems");
 		hud.SendMessage("on_button_settings");
 		hud.SendMessage("on_button_help");
@@ -548,6 +561,26 @@ public class ShellTests
 	}
 
 	/// <summary>The sound holder's sources: music, the long effect, then the effects.</summary>
+	/// <summary>
+	/// A new start of the game as a new process makes it: the game's and the scene's assemblies loaded
+	/// again, with none of their statics set, on the same engine and data folder.
+	/// </summary>
+	static void Restart()
+	{
+		Engine.Reset();
+		new Fresh().LoadFromAssemblyName(new AssemblyName("Example")).GetType("SceneBuilder").GetMethod("Build").Invoke(null, null);
+		Engine.Run(1f);
+	}
+
+	/// <summary>Loads the game's and the scene's assemblies anew; the others, the engine among them, are shared.</summary>
+	sealed class Fresh : AssemblyLoadContext
+	{
+		protected override Assembly Load(AssemblyName name)
+		{
+			return name.Name == "Slots" || name.Name == "Example" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+		}
+	}
+
 	static AudioSource[] Sources()
 	{
 		return GameObject.Find("SoundManager").GetComponentsInChildren<AudioSource>();

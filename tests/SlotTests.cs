@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using OnePF;
 using TMPro;
@@ -150,9 +151,17 @@ public class SlotTests
 	[Fact]
 	public void J16_WinLines_LinesShowOnChangeAndWonLinesOneAfterAnother()
 	{
+		// A lines change shows lines 1 to the count, each fading out over 1.5 s.
 		P.set_last_bet_lines(9);
-		Assert.NotNull(GameObject.Find("Line_09"));
 		Assert.Null(GameObject.Find("Line_10"));
+		UILineRenderer nine = Find<UILineRenderer>("Line_09");
+		Engine.Run(1.6f);
+		P.set_last_bet_lines(1);
+		Engine.Frame();
+		Assert.Equal(0f, nine.alpha);
+		P.set_last_bet_lines(9);
+		Engine.Frame();
+		Assert.True(nine.alpha > 0.9f);
 		// Line 4 (2,1,0,1,2) over reels at x -340..340, rows at y -170, 0, 170, with 200 more at each end.
 		Vector3[] points = (Vector3[])typeof(UILineRenderer).GetField("points", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<UILineRenderer>("Line_04"));
 		float[] xs = { -540f, -340f, -170f, 0f, 170f, 340f, 540f };
@@ -253,6 +262,15 @@ public class SlotTests
 		Assert.Equal(3, P.get_free_spins_count());
 		Assert.Equal("free:3", Find<UILabel>("LabelFreeSpins").text);
 		Assert.False(Find<Collider>("LinesButton").enabled);
+
+		// Four and five scatters grant 8 and 16 more.
+		UIBarabanSprite[] marks = Slot.GetComponentsInChildren<UIBarabanSprite>();
+		WindowManager.show_window(EGameWindow.wnd_free_spin_animation, new List<UIBarabanSprite>(marks[..4]));
+		Engine.Run(2.5f);
+		Assert.Equal(11, P.get_free_spins_count());
+		WindowManager.show_window(EGameWindow.wnd_free_spin_animation, new List<UIBarabanSprite>(marks[..5]));
+		Engine.Run(2f);
+		Assert.Equal(27, P.get_free_spins_count());
 	}
 
 	[Fact]
@@ -271,6 +289,9 @@ public class SlotTests
 		Spin(449);
 		Assert.Equal("5 1 7 6 2", Row(1));
 		Assert.Equal(5000f - 0.25f, P.get_monets());
+		Call(P, "update_extra_scatter_count", 2);
+		Call(P, "update_extra_bonus_count", 3);
+		Assert.Equal(("2", "3"), (counts.labelScatterCount.text, counts.labelBonusCount.text));
 	}
 
 	[Fact]
@@ -295,6 +316,23 @@ public class SlotTests
 		Assert.False(box.boxes[1].box_collider.enabled);
 		Engine.Run(4.5f);
 		Assert.Null(Object.FindObjectOfType<Window_GameBox>());
+
+		// A new game for each other kind: its box credits its count of scatters, coins or gems.
+		foreach (EBonusType kind in new[] { EBonusType.scatter, EBonusType.coins, EBonusType.gems })
+		{
+			WindowManager.show_window(EGameWindow.wnd_bonus_game_box);
+			Engine.Run(1f);
+			FieldInfo field = typeof(BoxItemController).GetField("bonus", BindingFlags.Instance | BindingFlags.NonPublic);
+			BoxItemController item = Object.FindObjectOfType<Window_GameBox>().boxes.First(b => ((BoxBonus)field.GetValue(b)).bonus_type == kind);
+			BoxBonus bonus = (BoxBonus)field.GetValue(item);
+			var before = (P.get_extra_scatter_count(), P.get_monets(), P.get_crystals_count());
+			item.SendMessage("OnClick");
+			Engine.Frame();
+			Assert.Equal(kind == EBonusType.scatter ? (before.Item1 + (int)bonus.count, before.Item2, before.Item3)
+				: kind == EBonusType.coins ? (before.Item1, before.Item2 + bonus.count, before.Item3)
+				: (before.Item1, before.Item2, before.Item3 + (int)bonus.count), (P.get_extra_scatter_count(), P.get_monets(), P.get_crystals_count()));
+			Engine.Run(4.5f);
+		}
 	}
 
 	[Fact]

@@ -40,11 +40,6 @@ namespace GoogleMobileAds.Api
 		{
 			IsShown = false;
 		}
-
-		public void Destroy()
-		{
-			IsShown = false;
-		}
 	}
 
 	public class InterstitialAd
