@@ -167,12 +167,12 @@ public class ShellTests
 			Assert.True(loop.isPlaying && loop.loop);
 			Assert.Equal(("bonus_rotation", 0.5f, 1.2f), (loop.clip.name, loop.volume, loop.pitch));
 			Assert.Contains(sources.Skip(2), s => s.clip.name == "click" && s.isPlaying);
-			SoundManager.StopFX("click");
-			Assert.DoesNotContain(sources.Skip(2), s => s.isPlaying);
 			Engine.Run(2f);
 			Assert.DoesNotContain(sources.Skip(2), s => s.isPlaying);
+			SoundManager.PlayFX("click");
+			SoundManager.StopFX("click");
 			SoundManager.StopFX("bonus_rotation");
-			Assert.False(loop.isPlaying);
+			Assert.False(loop.isPlaying || sources.Skip(2).Any(s => s.isPlaying));
 
 			SoundManager.set_enable_sound(false);
 			SoundManager.PlayFX("cash");
