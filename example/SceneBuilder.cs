@@ -166,8 +166,9 @@ public static class SceneBuilder
 		spin.labelHold = Child<TextMeshPro>(sb, "LabelHold");
 		// The auto mode's mask and label start hidden, under a plain child that the button's lock leaves alone.
 		GameObject auto = Child(sb, "Auto");
-		spin.mask = Child<UISprite>(auto, "Mask").gameObject;
-		spin.mask.GetComponent<UISprite>().alpha = 0f;
+		UISprite mask = Child<UISprite>(auto, "Mask");
+		mask.alpha = 0f;
+		spin.mask = mask.gameObject;
 		SpinButtonManager hold = sb.AddComponent<SpinButtonManager>();
 		hold.labelAuto = Child<UILabel>(auto, "LabelAuto");
 		hold.labelAuto.alpha = 0f;

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The saved player: every field is read from PlayerPrefs under Player's KEY_ names (times as
-/// DateTime.ToBinary strings), and those the game changes are saved when they change; the changes the base leaves silent
-/// raise their events here with the old and the new value.
+/// DateTime.ToBinary strings), and those the game changes are saved when they change; the
+/// changes the base leaves silent raise their events here with the old and the new value.
 /// </summary>
 public class LocalPlayer : Player
 {

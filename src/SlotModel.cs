@@ -67,10 +67,9 @@ public class SlotModel
 		List<MarkInfo> waiting = new List<MarkInfo>(marks_info.Values);
 		foreach (MarkInfo mark in marks_info.Values)
 		{
-			MarkInfo current = mark;
 			mark.DownloadAtlas(delegate()
 			{
-				if (current.spriteAtlas != null && waiting.Remove(current) && waiting.Count == 0)
+				if (mark.spriteAtlas != null && waiting.Remove(mark) && waiting.Count == 0)
 					on_inited();
 			});
 		}

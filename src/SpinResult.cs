@@ -57,7 +57,6 @@ public class SpinResult
 		{
 			sum += won_line.score;
 		}
-		// Double earnings pays twice while the booster lasts.
 		return World.player.get_if_double_earnings_expire() ? sum : sum * 2;
 	}
 

@@ -560,7 +560,6 @@ public class ShellTests
 		return Lobby.transform.Find(path).GetComponent<T>();
 	}
 
-	/// <summary>The sound holder's sources: music, the long effect, then the effects.</summary>
 	/// <summary>
 	/// A new start of the game as a new process makes it: the game's and the scene's assemblies loaded
 	/// again, with none of their statics set, on the same engine and data folder.
@@ -581,6 +580,7 @@ public class ShellTests
 		}
 	}
 
+	/// <summary>The sound holder's sources: music, the long effect, then the effects.</summary>
 	static AudioSource[] Sources()
 	{
 		return GameObject.Find("SoundManager").GetComponentsInChildren<AudioSource>();

@@ -317,20 +317,20 @@ public class SlotTests
 		Engine.Run(4.5f);
 		Assert.Null(Object.FindObjectOfType<Window_GameBox>());
 
-		// A new game for each other kind: its box credits its count of scatters, coins or gems.
-		foreach (EBonusType kind in new[] { EBonusType.scatter, EBonusType.coins, EBonusType.gems })
+		// A new game for each other kind: its box credits its count of scatters, coins or gems, and nothing else.
+		EBonusType[] kinds = { EBonusType.scatter, EBonusType.coins, EBonusType.gems };
+		FieldInfo field = typeof(BoxItemController).GetField("bonus", BindingFlags.Instance | BindingFlags.NonPublic);
+		float[] Counts() => new float[] { P.get_extra_scatter_count(), P.get_monets(), P.get_crystals_count() };
+		foreach (EBonusType kind in kinds)
 		{
 			WindowManager.show_window(EGameWindow.wnd_bonus_game_box);
 			Engine.Run(1f);
-			FieldInfo field = typeof(BoxItemController).GetField("bonus", BindingFlags.Instance | BindingFlags.NonPublic);
 			BoxItemController item = Object.FindObjectOfType<Window_GameBox>().boxes.First(b => ((BoxBonus)field.GetValue(b)).bonus_type == kind);
-			BoxBonus bonus = (BoxBonus)field.GetValue(item);
-			var before = (P.get_extra_scatter_count(), P.get_monets(), P.get_crystals_count());
+			float count = ((BoxBonus)field.GetValue(item)).count;
+			float[] before = Counts();
 			item.SendMessage("OnClick");
 			Engine.Frame();
-			Assert.Equal(kind == EBonusType.scatter ? (before.Item1 + (int)bonus.count, before.Item2, before.Item3)
-				: kind == EBonusType.coins ? (before.Item1, before.Item2 + bonus.count, before.Item3)
-				: (before.Item1, before.Item2, before.Item3 + (int)bonus.count), (P.get_extra_scatter_count(), P.get_monets(), P.get_crystals_count()));
+			Assert.Equal(kinds.Select(k => k == kind ? count : 0f), Counts().Zip(before, (after, was) => after - was));
 			Engine.Run(4.5f);
 		}
 	}
