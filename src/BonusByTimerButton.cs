@@ -180,6 +180,9 @@ public class BonusByTimerButton : MonoBehaviour {
 
     public static void resetCounter()
     {
+        // The bonus button waits for its timer again, and the scratch cards take no clicks.
+        instance.SetBtnEnable(false);
+        instance.scratchCardsButton.GetComponent<BoxCollider>().enabled = false;
         instance.scratchCardsButton.SetState(UIButtonColor.State.Disabled, true);
 
         // Strips the "_on" suffix from the first four counter images, so CounterImages must hold

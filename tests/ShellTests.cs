@@ -292,6 +292,12 @@ public class ShellTests
 		Assert.False(wheel.spinButton.GetComponent<BoxCollider>().enabled);
 		Assert.Equal("BONUS IN:", wheel.winDescription.text);
 		Assert.InRange(World.player.get_next_bonus_time(), DateTime.Now.AddHours(2.9), DateTime.Now.AddHours(3));
+		Engine.Run(1f);
+		Assert.False(Part<BoxCollider>("BonusButton").enabled);
+		Assert.False(Part<BoxCollider>("ScratchCardsButton").enabled);
+		World.player.reset_next_bonus_time(true);
+		Engine.Run(0.1f);
+		Assert.True(Part<BoxCollider>("BonusButton").enabled);
 	}
 
 	[Fact]
