@@ -9,9 +9,11 @@ using UnityEngine;
 /// Runs the game on the engine stand-in: the saved data in ./data (or the folder given), http through
 /// the proxy in the environment variable PROMO_PROXY, else the promo server's http://127.0.0.1:8765,
 /// the first scene, frames until the lobby is open, then one typed line at a time from the input:
-///   send &lt;object path&gt; &lt;message&gt; [argument]   SendMessage, as NGUI delivers a click: not to an object
-///                                                whose collider is off, but a release (OnPress false)
-///                                                always to the object that took the press
+///   send &lt;object path&gt; &lt;message&gt; [argument]   SendMessage, as NGUI delivers a click: OnClick and OnPress
+///                                                not to an object whose collider is off, another message
+///                                                not when its argument is such a button, nothing to an
+///                                                object outside the last opened window; but a release
+///                                                (OnPress false) always to the object that took the press
 ///   key escape                                   releases the Escape key
 ///   wait &lt;seconds&gt;                              runs that many seconds of frames
 /// After each line it prints the game's state; it quits at the end of the input or when the game quits.
@@ -48,10 +50,31 @@ public static class Program
 				{
 					object argument = words.Length > 3 ? Argument(go, words[2], words[3]) : null;
 					bool release = words[2] == "OnPress" && false.Equals(argument) && go == pressed;
+					// NGUI delivers OnClick and OnPress to the object under the pointer; any other message stands
+					// for a button's onClick list, so only a button given as its argument must take clicks.
+					string clicked = words[1];
 					Collider collider = go.GetComponent<Collider>();
+					if (words[2] != "OnClick" && words[2] != "OnPress")
+					{
+						GameObject button = argument is Component ? ((Component)argument).gameObject : argument as GameObject;
+						collider = button != null ? button.GetComponent<Collider>() : null;
+						clicked = words.Length > 3 ? words[3] : clicked;
+					}
+					// Windows are modal: the last opened one's shadow covers everything outside it.
+					WindowBase window = UnityEngine.Object.FindSceneObjectsOfType(typeof(WindowBase)).Cast<WindowBase>().LastOrDefault();
+					Transform inside = go.transform;
+					while (window != null && inside != null && inside != window.transform)
+					{
+						inside = inside.parent;
+					}
+					if (inside == null && !release)
+					{
+						Console.WriteLine(words[1] + " is behind " + window.name.Replace("(Clone)", ""));
+						continue;
+					}
 					if (collider != null && !collider.enabled && !release)
 					{
-						Console.WriteLine(words[1] + " takes no clicks");
+						Console.WriteLine(clicked + " takes no clicks");
 						continue;
 					}
 					if (words[2] == "OnPress")
