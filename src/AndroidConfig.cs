@@ -42,22 +42,18 @@ public class AndroidConfig{
 	public string getNetworkTypeName() {
 		if (contextClass == null)
 			contextClass = new AndroidJavaClass("android.content.Context");
-		if (mNetworkInfo == null) {
-			using (AndroidJavaObject unityActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity")) {
-				mNetworkInfo = unityActivity.Call<AndroidJavaObject>("getSystemService", contextClass.GetStatic<string>("CONNECTIVITY_SERVICE"))
-					.Call<AndroidJavaObject>("getActiveNetworkInfo");
-			}
+		using (AndroidJavaObject unityActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity")) {
+			mNetworkInfo = unityActivity.Call<AndroidJavaObject>("getSystemService", contextClass.GetStatic<string>("CONNECTIVITY_SERVICE"))
+				.Call<AndroidJavaObject>("getActiveNetworkInfo");
 		}
-		return mNetworkInfo.Call<string>("getTypeName");
+		return mNetworkInfo != null ? mNetworkInfo.Call<string>("getTypeName") : string.Empty;
 	}
 	public bool isConnected() {
 		if (contextClass == null)
 			contextClass = new AndroidJavaClass("android.content.Context");
-		if (mNetworkInfo == null) {
-			using (AndroidJavaObject unityActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity")) {
-				mNetworkInfo = unityActivity.Call<AndroidJavaObject>("getSystemService", contextClass.GetStatic<string>("CONNECTIVITY_SERVICE"))
-					.Call<AndroidJavaObject>("getActiveNetworkInfo");
-			}
+		using (AndroidJavaObject unityActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity")) {
+			mNetworkInfo = unityActivity.Call<AndroidJavaObject>("getSystemService", contextClass.GetStatic<string>("CONNECTIVITY_SERVICE"))
+				.Call<AndroidJavaObject>("getActiveNetworkInfo");
 		}
 		return (mNetworkInfo != null && mNetworkInfo.Call<bool>("isConnected"));
 	}

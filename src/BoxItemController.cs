@@ -31,7 +31,7 @@ public class BoxItemController : MonoBehaviour {
         wonLabel.alpha = 0f;
         wonSprite.alpha = 0f;
 
-        wonTextMesh.color = new Color(wonTextMesh.color.r,wonTextMesh.color.g,wonTextMesh.color.b,wonTextMesh.color.a);
+        wonTextMesh.color = new Color(wonTextMesh.color.r,wonTextMesh.color.g,wonTextMesh.color.b,0f);
 
         wonObject.transform.localScale = new Vector3(0.01f,0.01f,1);
     }
@@ -42,6 +42,8 @@ public class BoxItemController : MonoBehaviour {
     [Obfuscation(Exclude = true)]
     void OnClick()
     {
+        foreach (BoxItemController box in parent_controller.boxes)
+            box.box_collider.enabled = false;
         SoundManager.PlayFX("bonus_box_click");
         ActiveAnimation active_anim = ActiveAnimation.Play(texture_close_box.GetComponent<Animation>(),AnimationOrTween.Direction.Forward);
         active_anim.eventReceiver = gameObject;

@@ -58,7 +58,7 @@ public class DestroyAdative : MonoBehaviour
 	
 	private void startGreen()
 	{
-		GetComponent<ParticleSystem>().startColor = new Color(1f,1,0.050980393f);
+		GetComponent<ParticleSystem>().startColor = new Color(0.050980393f,1,0.050980393f);
 	}
 	
 	private void startYellow()

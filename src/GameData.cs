@@ -65,7 +65,7 @@ public class GameData
 		if (num > 6)
 			num = 6;
 		
-		return num * m_bet_steps[num] * 1.0f;
+		return min_bet(level) * m_bet_steps[num] * 1.0f;
 	}
 
     public static int[] ach_levels = new int[] {6000,10000, 16000, 25000, 47000, 64000, 88000, 100000, 150000, 200000, 250000, 300000, 500000, 700000, 900000, 

@@ -73,7 +73,8 @@ public class ResourcesDownloader: MonoBehaviour
 			break;
 		}
 
-		resInfo.Notify();
+		if (resInfo.recource != null)
+			resInfo.Notify();
 	}
 
 	public void StartDownload(ResourceInfo resInfo)
@@ -112,6 +113,7 @@ public class ResourcesDownloader: MonoBehaviour
 		else
 		{
 			Debug.Log("Error load bundle - " + w.error + "  " + resInfo.type);
+			cache.Remove(resInfo.name);
 		}
 		if (w != null) w.Dispose();
 		

@@ -42,7 +42,7 @@ public class ResourcesManager : MonoBehaviour
 				break;
 			}
 		}
-		return obj;
+		return obj != null && obj.name == name ? obj : null;
 	}
 	
 	
@@ -61,7 +61,7 @@ public class ResourcesManager : MonoBehaviour
 				break;
 			}
 		}
-		return obj;
+		return obj != null && obj.name == name ? obj : null;
 	}
 	
 }

@@ -59,8 +59,8 @@ public class SlotModel
 	}
 
 	/// <summary>
-	/// Calls on_inited once every mark has its atlas. A bundle's atlas first calls back with none,
-	/// so each mark counts once, when its atlas has arrived.
+	/// Calls on_inited once every mark has its atlas; each mark counts once, when its atlas has
+	/// arrived.
 	/// </summary>
 	public void InitAtlases(Action on_inited)
 	{

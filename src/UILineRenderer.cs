@@ -157,8 +157,8 @@ public class UILineRenderer : UITexture
     public static Vector3 RotateVector (Vector3 v, float angle)
     {
         Vector3 vResult = v;
-        float sin = Mathf.Sin (angle);
-        float cos = Mathf.Cos (angle);
+        float sin = Mathf.Sin (angle * Mathf.Deg2Rad);
+        float cos = Mathf.Cos (angle * Mathf.Deg2Rad);
 
         float tx = vResult.x;
         float ty = vResult.y;

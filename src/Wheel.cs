@@ -76,15 +76,15 @@ public class Wheel : MonoBehaviour
 		{
 			this.OnRotationFinish();
 		});
-		// The spin button stays off until OnRotationFinish, so a second spin can't start
-		// mid-rotation.
+		// The spin button stays off until the next openWheel, so a second spin can't start
+		// mid-rotation or while the win shows.
 		this.spinButton.GetComponent<BoxCollider>().enabled = false;
 		this.spinButton.SetState(UIButtonColor.State.Disabled, true);
 		this.startAngle += num;
 	}
 
 	/// <summary>
-	/// Rolls 0-99 and maps each band of five to a segment. It returns the turn from startAngle to
+	/// Rolls 1-100 and maps each band of five to a segment. It returns the turn from startAngle to
 	/// 9° below that segment's WheelWinAngle, the middle of its 18° span. The result is often
 	/// negative, and spinWheel's added turns keep the rotation forward. For example, a roll of 42
 	/// gives GOLD2 (162), so from 18 it returns 162 - 9 - 18 = 135.
@@ -93,7 +93,7 @@ public class Wheel : MonoBehaviour
 	{
 		startAngle %= 360;
 		Wheel.WheelWinAngle wheelWinAngle;
-		int num = UnityEngine.Random.Range(0, 100);
+		int num = UnityEngine.Random.Range(1, 101);
 		if (num <= 5)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.BLUE1;
@@ -189,8 +189,8 @@ public class Wheel : MonoBehaviour
 	/// </summary>
 	private void OnRotationFinish()
 	{
-		this.spinButton.GetComponent<BoxCollider>().enabled = true;
-		this.spinButton.SetState(UIButtonColor.State.Normal, true);
+		this.spinButton.GetComponent<BoxCollider>().enabled = false;
+		this.spinButton.SetState(UIButtonColor.State.Disabled, true);
 		int num = 0;
 		if (this.spiningWheel.transform.localEulerAngles.z < 18f)
 		{

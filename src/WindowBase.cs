@@ -135,7 +135,7 @@ public class WindowBase : MonoBehaviour {
 
         if (backgound_shadow != null)
         {
-            TweenAlpha.Begin(backgound_shadow.gameObject, 0.3f, get_shadow_alfa());
+            TweenAlpha.Begin(backgound_shadow.gameObject, 0.3f, 0f);
         }
         if (this.window != null) {
             SlotTweenScale tween = SlotTweenScale.Begin(window.gameObject, ETweenType.window_hide, Vector3.one);

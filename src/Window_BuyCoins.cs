@@ -166,7 +166,8 @@ public class Window_BuyCoins : WindowBase
             selectToggle.Set(false, false);
         }
         pack_name = string.Empty;
-        currentTab.depth -= 5;
+        if (currentTab != null)
+            currentTab.depth -= 5;
         currentTab = tab;
         currentTab.depth += 5;
     }

@@ -307,8 +307,8 @@ public class Window_GameCard : WindowBase {
         }
 
         TweenPosition.Begin(cards[cardIndex], 0.5f, new Vector3(
-            cards[cardIndex].transform.position.x + 70 * (cards.Length - cardIndex),
-            cards[0].transform.position.y + (cards[cardIndex].transform.localScale.y * 0.6f / 4),
+            cards[cardIndex].transform.localPosition.x + 70 * (cards.Length - cardIndex),
+            cards[0].transform.localPosition.y + (cards[cardIndex].transform.localScale.y * 0.6f / 4),
             -10 * (cardIndex + 1)));
 
         TweenScale.Begin(cards[cardIndex], 0.5f, new Vector3(cards[cardIndex].transform.localScale.x * 0.6f,

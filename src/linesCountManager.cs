@@ -14,8 +14,8 @@ public class LinesCountManager : MonoBehaviour
 
 	public static LinesCountManager instance;
 	/// <summary>
-	/// Level seen at the last refresh. It starts at 1, so a player above level 1 sees the maximum
-	/// on the first refresh.
+	/// Level seen at the last refresh. Start sets it to the player's level, so only a level rise
+	/// shows the maximum.
 	/// </summary>
 	private int player_level = 1;
 
@@ -29,6 +29,7 @@ public class LinesCountManager : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		player_level = World.player.get_level ();
 		SetLinesCountContent ();
 		Player.onLevelUpdated += OnLevelUp;
 	}

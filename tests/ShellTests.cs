@@ -278,7 +278,7 @@ public class ShellTests
 		Assert.Equal(openPos.localPosition, wheel.transform.localPosition);
 		Assert.True(wheel.spinButton.GetComponent<BoxCollider>().enabled);
 
-		// Seed 18 rolls 12: GREEN1, the third segment (x10), landing at 45 degrees.
+		// Seed 18 rolls 13: GREEN1, the third segment (x10), landing at 45 degrees.
 		UnityEngine.Random.InitState(18);
 		wheel.spinWheel();
 		Assert.False(wheel.spinButton.GetComponent<BoxCollider>().enabled);
@@ -286,6 +286,7 @@ public class ShellTests
 		Assert.Equal(45f, wheel.spiningWheel.transform.localEulerAngles.z, 2);
 		Assert.Equal(14000f, World.player.get_monets());
 		Assert.Equal("9000", wheel.winLabel.text);
+		Assert.False(wheel.spinButton.GetComponent<BoxCollider>().enabled);
 		Engine.Run(4f);
 		Assert.Equal(Vector3.zero, wheel.transform.localPosition);
 		Assert.True(Part<BoxCollider>("WheelButton").enabled);

@@ -58,6 +58,16 @@ public class ShopTests
 		Engine.Run(1f);
 		Assert.Equal(4, Lines(g.gridCosts));
 		Assert.Equal("+  80 Crystals", Text(g.gridCosts.transform.Find("price_17"), "Total"));
+
+		// Opened with no tab, a tab click raises that tab.
+		w.hide();
+		g.hide();
+		Engine.Run(1f);
+		WindowManager.show_window(EGameWindow.wnd_add_found);
+		Engine.Frame();
+		w = Object.FindObjectOfType<Window_BuyCoins>();
+		w.goToTab(w.Tabs[2]);
+		Assert.Equal(new[] { 0, 0, 5 }, w.Tabs.Select(t => t.depth));
 	}
 
 	[Fact]
@@ -248,10 +258,22 @@ public class ShopTests
 		Assert.NotNull(GameObject.Find(name + "Res Downloader"));
 		Engine.Run(0.5f);
 		Texture2D texture = Assert.IsType<Texture2D>(second.Single());
-		Assert.Equal(new object[] { null, texture }, first);
+		Assert.Equal(new object[] { texture }, first);
 		Assert.Equal(new[] { name, "48", "24" }, new[] { texture.name, texture.width.ToString(), texture.height.ToString() });
 		Assert.Same(texture, ResourcesDownloader.GetFromCache(name));
 		Assert.Null(GameObject.Find(name + "Res Downloader"));
+
+		// After a failed bundle the next request fetches it again.
+		string later = Bundle(8, 8);
+		string folder = Path.Combine(Application.streamingAssetsPath, later);
+		Directory.Move(folder, folder + "_");
+		ResourcesDownloader.Download(later, EResourceType.texture, null);
+		Engine.Run(0.5f);
+		Directory.Move(folder + "_", folder);
+		var retried = new List<object>();
+		ResourcesDownloader.Download(later, EResourceType.texture, (s, e) => retried.Add(s));
+		Engine.Run(0.5f);
+		Assert.IsType<Texture2D>(retried.Single());
 
 		ResourcesDownloader.Unload(name, EResourceType.texture);
 		ResourcesDownloader.Unload("game_box_2", EResourceType.texture);
@@ -311,7 +333,8 @@ public class ShopTests
 		Assert.False(android.isTablet());
 		AndroidDevice.Connected = false;
 		AndroidDevice.LargeScreen = true;
-		Assert.False(new AndroidConfig().isConnected());
+		Assert.False(android.isConnected());
+		Assert.Equal(string.Empty, android.getNetworkTypeName());
 		Assert.True(new AndroidConfig().isTablet());
 
 		// The id comes back from salt, IV and cipher text with the password's key.
@@ -339,7 +362,7 @@ public class ShopTests
 		Assert.Equal(450f, GameData.experience_for_levelup(1));
 		Assert.Equal(450f + 2400f, GameData.experience_on_level(3));
 		Assert.Equal(30, GameData.num_of_bets_for_levelup(3));
-		Assert.Equal(new[] { 12f, 120f }, new[] { GameData.bet_by_num_and_levelup(3, 1), GameData.bet_by_num_and_levelup(9, 1) });
+		Assert.Equal(new[] { 2f, 5f }, new[] { GameData.bet_by_num_and_levelup(3, 2), GameData.bet_by_num_and_levelup(9, 1) });
 		Assert.Equal(500, GameData.museum_bonus());
 
 		var ads = new AdsRate(20, 20, 60, 0, 0, 0, 0, 0, 0);

@@ -146,6 +146,12 @@ public class SlotTests
 		Assert.Equal(12, P.get_last_bet_lines());
 		Assert.Equal("120", bet.labelBetTotal.text);
 		Assert.Equal("12/12", lines.labelLinesCount.text);
+		// Reopened at level 2 with 11 lines, the slot shows 11.
+		lines.on_button_lines_minus();
+		ScreenManager.load_screen(EScreen.lobby);
+		Engine.Run(1f);
+		Game.OpenSlots();
+		Assert.Equal("11/12", Find<LinesCountManager>("Lines").labelLinesCount.text);
 	}
 
 	[Fact]
@@ -172,6 +178,13 @@ public class SlotTests
 			Assert.Equal(xs[i], points[i].x, 3);
 			Assert.Equal(ys[i], points[i].y, 3);
 		}
+		// Its first end stands square across the line, a line's width from edge to edge.
+		UILineRenderer four = Find<UILineRenderer>("Line_04");
+		var verts = new BetterList<Vector3>();
+		four.OnFill(verts, new BetterList<Vector2>(), new BetterList<Color32>());
+		Assert.Equal(-540f, verts[0].x, 3);
+		Assert.Equal(-540f, verts[1].x, 3);
+		Assert.Equal((float)typeof(UILineRenderer).GetField("lineWidth", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(four), verts[1].y - verts[0].y, 3);
 		// Stops 14,20,9,0,14: rows 8 3 1 3 8 / 4 1 5 7 2 / 1 4 3 9 6. Line 4 pays three cherries
 		// (3 x 0.25), line 5 wild + cherry = two cherries (1 x 0.25).
 		Spin(21);
@@ -309,6 +322,7 @@ public class SlotTests
 			Assert.Equal(texts[i], box.boxes[i].wonObject.GetComponentInChildren<UILabel>().text);
 		}
 		box.boxes[0].SendMessage("OnClick");
+		Assert.All(box.boxes, b => Assert.False(b.box_collider.enabled));
 		Engine.Frame();
 		Assert.Equal(41, P.get_extra_wild_count());
 		Assert.Equal("41", Find<ExtraMarkCountWndController>("ExtraCounts").labelWildCount.text);

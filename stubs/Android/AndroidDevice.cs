@@ -71,11 +71,12 @@ namespace UnityEngine
 				case "android.app.Activity.getSystemService":
 					return new AndroidJavaObject("android.net.ConnectivityManager");
 				case "android.net.ConnectivityManager.getActiveNetworkInfo":
-					return new AndroidJavaObject("android.net.NetworkInfo");
+					// A snapshot of the network at the call; none while the device is offline.
+					return Connected ? new AndroidJavaObject("android.net.NetworkInfo", ("typeName", NetworkType)) : null;
 				case "android.net.NetworkInfo.getTypeName":
-					return NetworkType;
+					return o.fields["typeName"];
 				case "android.net.NetworkInfo.isConnected":
-					return Connected;
+					return true;
 				case "android.app.Activity.getResources":
 					return new AndroidJavaObject("android.content.res.Resources");
 				case "android.content.res.Resources.getConfiguration":
