@@ -76,7 +76,7 @@ public class Wheel : MonoBehaviour
 		{
 			this.OnRotationFinish();
 		});
-		// The spin button stays off until the next openWheel, so a second spin can't start
+		// The spin button stays off until endOpenWheel at the next open, so a second spin can't start
 		// mid-rotation or while the win shows.
 		this.spinButton.GetComponent<BoxCollider>().enabled = false;
 		this.spinButton.SetState(UIButtonColor.State.Disabled, true);

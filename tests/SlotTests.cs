@@ -169,7 +169,8 @@ public class SlotTests
 		Engine.Frame();
 		Assert.True(nine.alpha > 0.9f);
 		// Line 4 (2,1,0,1,2) over reels at x -340..340, rows at y -170, 0, 170, with 200 more at each end.
-		Vector3[] points = (Vector3[])typeof(UILineRenderer).GetField("points", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<UILineRenderer>("Line_04"));
+		UILineRenderer four = Find<UILineRenderer>("Line_04");
+		Vector3[] points = (Vector3[])typeof(UILineRenderer).GetField("points", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(four);
 		float[] xs = { -540f, -340f, -170f, 0f, 170f, 340f, 540f };
 		float[] ys = { 170f, 170f, 0f, -170f, 0f, 170f, 170f };
 		Assert.Equal(7, points.Length);
@@ -179,7 +180,6 @@ public class SlotTests
 			Assert.Equal(ys[i], points[i].y, 3);
 		}
 		// Its first end stands square across the line, a line's width from edge to edge.
-		UILineRenderer four = Find<UILineRenderer>("Line_04");
 		var verts = new BetterList<Vector3>();
 		four.OnFill(verts, new BetterList<Vector2>(), new BetterList<Color32>());
 		Assert.Equal(-540f, verts[0].x, 3);

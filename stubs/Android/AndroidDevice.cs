@@ -72,11 +72,11 @@ namespace UnityEngine
 					return new AndroidJavaObject("android.net.ConnectivityManager");
 				case "android.net.ConnectivityManager.getActiveNetworkInfo":
 					// A snapshot of the network at the call; none while the device is offline.
-					return Connected ? new AndroidJavaObject("android.net.NetworkInfo", ("typeName", NetworkType)) : null;
+					return Connected ? new AndroidJavaObject("android.net.NetworkInfo", ("typeName", NetworkType), ("connected", Connected)) : null;
 				case "android.net.NetworkInfo.getTypeName":
 					return o.fields["typeName"];
 				case "android.net.NetworkInfo.isConnected":
-					return true;
+					return o.fields["connected"];
 				case "android.app.Activity.getResources":
 					return new AndroidJavaObject("android.content.res.Resources");
 				case "android.content.res.Resources.getConfiguration":
