@@ -244,8 +244,7 @@ public class UISlotController : MonoBehaviour
 
 	private void CheckExtraMarksFound()
 	{
-		System.Collections.Generic.Dictionary<EExtraMarkType, int> extraMarksFound = m_slot.GetSpinResult().CheckExtraMark();
-		foreach(KeyValuePair<EExtraMarkType, int> item in extraMarksFound)
+		foreach(KeyValuePair<EExtraMarkType, int> item in m_slot.GetSpinResult().CheckExtraMark())
 		{
 			switch(item.Key)
 			{
@@ -417,12 +416,12 @@ public class UISlotController : MonoBehaviour
 	internal List<UIBarabanSprite> GetSpritesByType(EExtraMarkType markType)
 	{
 		List<UIBarabanSprite> sprites = new List<UIBarabanSprite>();
-		foreach (var item in this.barabans)
+		foreach (var baraban in this.barabans)
 		{
-			foreach (var element in item.GetSpritesResult())
+			foreach (var sprite in baraban.GetSpritesResult())
 			{
-				if(element.markInfo.markType == markType)
-					sprites.Add(element);
+				if(sprite.markInfo.markType == markType)
+					sprites.Add(sprite);
 			}
 		}
 
