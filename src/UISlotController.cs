@@ -386,7 +386,7 @@ public class UISlotController : MonoBehaviour
 			
 			WindowManager.add_window_to_show_list(EGameWindow.wnd_level_up, null, null);
 
-			if(level == 5)
+			if(level == Player.LEVEL_5)
 				WindowManager.add_window_to_show_list(EGameWindow.wnd_rate_us, null, null);
 		}
 	}
