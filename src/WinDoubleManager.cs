@@ -152,9 +152,8 @@ public class WinDoubleManager : UISprite
 
 	void start_blink_color ()
 	{
-		int rnd = UnityEngine.Random.Range (0, 2);
 		// Gives the blink a random starting phase.
-		blink_value = rnd == 1 ? true : false;
+		blink_value = UnityEngine.Random.Range (0, 2) == 1 ? true : false;
 		set_double_color ();
 	}
 
@@ -181,10 +180,8 @@ public class WinDoubleManager : UISprite
 
 		stop ();
 
-		var rnd = UnityEngine.Random.Range (0, 100);
-
 		// Range(0, 100) returns 0 to 99, so values 0 to 49 win, an even chance.
-		win = rnd < 50;
+		win = UnityEngine.Random.Range (0, 100) < 50;
 		blink_value = win;
 		set_double_color ();
 		// calc_result reads the outcome back from the label colour set just above, so
