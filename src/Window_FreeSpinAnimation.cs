@@ -48,8 +48,7 @@ public class Window_FreeSpinAnimation : WindowBase
     {
         for (int i = 0; i < list.Count; i++)
         {
-            var sprite = list[i];
-            CloneAndStartAnimation(i, list.Count, sprite);
+            CloneAndStartAnimation(i, list.Count, list[i]);
         }
 
         yield return new WaitForSeconds(0.3f);
@@ -121,10 +120,10 @@ public class Window_FreeSpinAnimation : WindowBase
     void OnEndScale(UITweener sender)
     {
         var parcticales = Instantiate(star_parcticales);
-        var transform = parcticales.transform;
-        transform.parent = sender.transform;
-        transform.localScale = Vector3.one;
-        transform.localPosition = Vector3.zero;
+        var particlesTransform = parcticales.transform;
+        particlesTransform.parent = sender.transform;
+        particlesTransform.localScale = Vector3.one;
+        particlesTransform.localPosition = Vector3.zero;
 
         var pos = sender.transform.localPosition;
         pos.z -= 3;
