@@ -35,8 +35,7 @@ public class BoxGameController : MonoBehaviour {
 
     void OnLoadClosedTexture(object sender, EventArgs e)
     {
-        Texture2D temp_tex = (Texture2D)sender;
-        closed_material.mainTexture = temp_tex;
+        closed_material.mainTexture = (Texture2D)sender;
 
         for (int i = 0; i < boxes.Length;i++)
         {
@@ -51,8 +50,7 @@ public class BoxGameController : MonoBehaviour {
 
     void OnLoadOpenedTexture(object sender, EventArgs e)
     {
-        Texture2D temp_tex = (Texture2D)sender;
-        opened_material.mainTexture = temp_tex;
+        opened_material.mainTexture = (Texture2D)sender;
 
         for (int i = 0; i < boxes.Length; i++)
         {
