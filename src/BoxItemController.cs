@@ -57,7 +57,7 @@ public class BoxItemController : MonoBehaviour {
     {
         texture_close_box.alpha = 0;
         texture_open_box.alpha = 1;
-        ActiveAnimation active_anim = ActiveAnimation.Play(texture_open_box.GetComponent<Animation>(), AnimationOrTween.Direction.Forward);
+        ActiveAnimation.Play(texture_open_box.GetComponent<Animation>(), AnimationOrTween.Direction.Forward);
         parent_controller.OnClickBox(this);
         ShowBonus(true);
         AddBonus();
