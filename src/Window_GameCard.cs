@@ -337,8 +337,6 @@ public class Window_GameCard : WindowBase {
             cardFront.sprite2D = cardsSprites[Random.Range(0, cardsSprites.Length)];
 
             OnFinishRevealEvent();
-
-            yield break;
         }
     }
 
