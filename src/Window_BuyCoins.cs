@@ -221,8 +221,7 @@ public class Window_BuyCoins : WindowBase
     void OnShowWheelBonusFinished() {
         BuyWindowLine[] lines = gridCosts.gameObject.GetComponentsInChildren<BuyWindowLine>(true);
         for (int i = 0; i < lines.Length; ++i) {
-            BuyWindowLine line = lines[i].GetComponent<BuyWindowLine>();
-            line.AnimateBonus();
+            lines[i].GetComponent<BuyWindowLine>().AnimateBonus();
         }
     }
     
@@ -239,7 +238,7 @@ public class Window_BuyCoins : WindowBase
             int j = 0;
             foreach (var item in prices)
             {
-                GameObject line = (GameObject)Instantiate(blankLine.gameObject);
+                GameObject line = Instantiate(blankLine.gameObject);
                 line.SetActive(true);
                 line.transform.parent = gridCosts.transform;
                 line.transform.localScale = Vector3.one;
@@ -262,7 +261,7 @@ public class Window_BuyCoins : WindowBase
         j = 0;
         foreach (var item in prices)
         {
-            GameObject line = (GameObject)Instantiate(blankLineGems.gameObject);
+            GameObject line = Instantiate(blankLineGems.gameObject);
             line.SetActive(true);
             line.transform.parent = gridCostsGems.transform;
             line.transform.localScale = Vector3.one;
@@ -288,7 +287,7 @@ public class Window_BuyCoins : WindowBase
             int j = 0;
             foreach (var item in prices)
             {
-                GameObject line = (GameObject)Instantiate(blankLine.gameObject);
+                GameObject line = Instantiate(blankLine.gameObject);
                 line.SetActive(true);
                 line.transform.parent = gridCosts.transform;
                 line.transform.localScale = Vector3.one;
@@ -310,7 +309,7 @@ public class Window_BuyCoins : WindowBase
         j = 0;
         foreach (var item in prices)
         {
-            GameObject line = (GameObject)Instantiate(blankLineGems.gameObject);
+            GameObject line = Instantiate(blankLineGems.gameObject);
             line.SetActive(true);
             line.transform.parent = gridCostsGems.transform;
             line.transform.localScale = Vector3.one;
