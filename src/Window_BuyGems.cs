@@ -48,8 +48,7 @@ public class Window_BuyGems : WindowBase
     void OnShowWheelBonusFinished() {
         BuyGemsWindowLine[] lines = gridCosts.gameObject.GetComponentsInChildren<BuyGemsWindowLine>(true);
         for(int i = 0; i < lines.Length; ++i) {
-            BuyGemsWindowLine line = lines[i].GetComponent<BuyGemsWindowLine>();
-            line.AnimateBonus();
+            lines[i].GetComponent<BuyGemsWindowLine>().AnimateBonus();
         }
     }
 
@@ -67,7 +66,7 @@ public class Window_BuyGems : WindowBase
             int j = 0;
             foreach (var item in prices)
             {
-                GameObject line = (GameObject)Instantiate(blankLine.gameObject);
+                GameObject line = Instantiate(blankLine.gameObject);
                 line.SetActive(true);
                 line.transform.parent = gridCosts.transform;
                 line.transform.localScale = Vector3.one;
@@ -91,7 +90,7 @@ public class Window_BuyGems : WindowBase
         int j = 0;
         foreach (var item in prices)
         {
-            GameObject line = (GameObject)Instantiate(blankLine.gameObject);
+            GameObject line = Instantiate(blankLine.gameObject);
             line.SetActive(true);
             line.transform.parent = gridCosts.transform;
             line.transform.localScale = Vector3.one;
