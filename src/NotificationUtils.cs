@@ -80,7 +80,7 @@ public class NotificationUtils : MonoBehaviour
 
 	public static string getVersionCode()
 	{
-		using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayerNativeActivity");
-		return androidJavaClass.CallStatic<string>("getMyVersionCode");
+		using AndroidJavaClass activityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayerNativeActivity");
+		return activityClass.CallStatic<string>("getMyVersionCode");
 	}
 }
