@@ -33,16 +33,16 @@ public class ResourcesManager : MonoBehaviour
 		{
 			return null;
 		}
-		GameObject obj = null;
+		GameObject prefab = null;
 		foreach(GameObject go in prefabs)
 		{
-			obj = go;
-			if (obj.name == name)
+			prefab = go;
+			if (prefab.name == name)
 			{
 				break;
 			}
 		}
-		return obj != null && obj.name == name ? obj : null;
+		return prefab != null && prefab.name == name ? prefab : null;
 	}
 	
 	
@@ -52,16 +52,16 @@ public class ResourcesManager : MonoBehaviour
 		{
 			return null;
 		}
-		AudioClip obj = null;
+		AudioClip clip = null;
 		foreach(AudioClip go in sounds)
 		{
-			obj = go;
-			if (obj.name == name)
+			clip = go;
+			if (clip.name == name)
 			{
 				break;
 			}
 		}
-		return obj != null && obj.name == name ? obj : null;
+		return clip != null && clip.name == name ? clip : null;
 	}
 	
 }
