@@ -11,8 +11,7 @@ public class UIAtlasDownloader : MonoBehaviour
 
 	void Awake()
 	{
-		var atlasName = this.atlas_name;
-		ResourcesDownloader.Download(atlasName, EResourceType.atlas, OnDownload);
+		ResourcesDownloader.Download(this.atlas_name, EResourceType.atlas, OnDownload);
 	}
 
 	public void Replace()
