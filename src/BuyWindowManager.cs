@@ -61,7 +61,7 @@ public class BuyWindowManager : MonoBehaviour
 		int countBars = 0;
 		foreach(KeyValuePair<string, Price> pair in prices)
 		{
-			GameObject newLine = (GameObject)Instantiate(blankLine.gameObject);
+			GameObject newLine = Instantiate(blankLine.gameObject);
 			newLine.SetActive(true);
 			newLine.transform.parent = gridCosts.transform;
 			newLine.transform.localScale = Vector3.one;
@@ -92,7 +92,7 @@ public class BuyWindowManager : MonoBehaviour
 		int countBars = 0;
 		foreach(KeyValuePair<string, Price> pair in prices)
 		{
-			GameObject newLine = (GameObject)Instantiate(blankLine.gameObject);
+			GameObject newLine = Instantiate(blankLine.gameObject);
 			newLine.SetActive(true);
 			newLine.transform.parent = gridCosts.transform;
 			newLine.transform.localScale = Vector3.one;
