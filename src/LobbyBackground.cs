@@ -43,11 +43,11 @@ public class LobbyBackground : MonoBehaviour
             {
                 if (!fadeOut)
                 {
-                    var Tween2 = TweenAlpha.Begin(bgSprite.gameObject, 0.5f, 0.01f);
-                    Tween2.from = 1f;
-                    Tween2.to = 0.01f;
-                    Tween2.eventReceiver = gameObject;
-                    Tween2.callWhenFinished = "MoreGames";
+                    var fadeOutTween = TweenAlpha.Begin(bgSprite.gameObject, 0.5f, 0.01f);
+                    fadeOutTween.from = 1f;
+                    fadeOutTween.to = 0.01f;
+                    fadeOutTween.eventReceiver = gameObject;
+                    fadeOutTween.callWhenFinished = "MoreGames";
                     fadeOut = true;
                 }
                 if (!fadeIn)
@@ -58,11 +58,11 @@ public class LobbyBackground : MonoBehaviour
                     bgSprite.type = UIBasicSprite.Type.Simple;
                     bgSprite.color = Color.white;
                     transform.GetChild(0).gameObject.SetActive(false);
-                    var Tween3 = TweenAlpha.Begin(gameObject, 0.5f, 1f);
-                    Tween3.from = 0.01f;
-                    Tween3.to = 1f;
-                    Tween3.eventReceiver = gameObject;
-                    Tween3.callWhenFinished = "MoreGames";
+                    var fadeInTween = TweenAlpha.Begin(gameObject, 0.5f, 1f);
+                    fadeInTween.from = 0.01f;
+                    fadeInTween.to = 1f;
+                    fadeInTween.eventReceiver = gameObject;
+                    fadeInTween.callWhenFinished = "MoreGames";
                     fadeIn = true;
                 }
             }
@@ -70,11 +70,11 @@ public class LobbyBackground : MonoBehaviour
             {
                 if (!fadeOut)
                 {
-                    var Tween4 = TweenAlpha.Begin(gameObject, 0.5f, 0.01f);
-                    Tween4.from = 1f;
-                    Tween4.to = 0.01f;
-                    Tween4.eventReceiver = gameObject;
-                    Tween4.callWhenFinished = "MoreGames";
+                    var fadeOutTween = TweenAlpha.Begin(gameObject, 0.5f, 0.01f);
+                    fadeOutTween.from = 1f;
+                    fadeOutTween.to = 0.01f;
+                    fadeOutTween.eventReceiver = gameObject;
+                    fadeOutTween.callWhenFinished = "MoreGames";
                     fadeOut = true;
                 }
                 if (!fadeIn)
@@ -82,11 +82,11 @@ public class LobbyBackground : MonoBehaviour
                     bgSprite.spriteName = "lobby_pattern";
                     bgSprite.type = UIBasicSprite.Type.Tiled;
                     transform.GetChild(0).gameObject.SetActive(true);
-                    var Tween5 = TweenAlpha.Begin(gameObject, 0.5f, 1f);
-                    Tween5.from = 0.01f;
-                    Tween5.to = 1f;
-                    Tween5.eventReceiver = gameObject;
-                    Tween5.callWhenFinished = "MoreGames";
+                    var fadeInTween = TweenAlpha.Begin(gameObject, 0.5f, 1f);
+                    fadeInTween.from = 0.01f;
+                    fadeInTween.to = 1f;
+                    fadeInTween.eventReceiver = gameObject;
+                    fadeInTween.callWhenFinished = "MoreGames";
                     fadeIn = true;
                 }
             }
