@@ -65,12 +65,11 @@ public class QAPanel : MonoBehaviour
     
     public void bonus_game () {
         EGameWindow game = World.GetRandomGame();
-        EGameWindow some_game = game;
         List<UIBarabanSprite> sprite_ids = new List<UIBarabanSprite>();
         sprite_ids.Add(new UIBarabanSprite());
         sprite_ids.Add(new UIBarabanSprite());
         sprite_ids.Add(new UIBarabanSprite());
-        WindowManager.show_window(some_game, sprite_ids);
+        WindowManager.show_window(game, sprite_ids);
     }
     
     public void level_up() {
