@@ -22,7 +22,7 @@ public class DestroyAdative : MonoBehaviour
 		{
 			for(int i = 0; i < numParticlesAlive; i++)
 			{
-				particles[i].color = new Color32((byte)(particles[i].color.r*0.02f*j), (byte)(particles[i].color.g*0.02f*j), (byte)(particles[i].color.b*0.02f*j), (byte)particles[i].color.a);
+				particles[i].color = new Color32((byte)(particles[i].color.r*0.02f*j), (byte)(particles[i].color.g*0.02f*j), (byte)(particles[i].color.b*0.02f*j), particles[i].color.a);
 			}
 			
 			GetComponent<ParticleSystem>().SetParticles(particles, numParticlesAlive);
