@@ -13,8 +13,7 @@ public class TweenMark : IgnoreTimeScale
 
 	void Update ()
 	{
-		var delta = UpdateRealTimeDelta ();
-		startTime += delta;
+		startTime += UpdateRealTimeDelta ();
 
 		transform.localScale = m_scale * curve.Evaluate (startTime);
 
@@ -27,19 +26,19 @@ public class TweenMark : IgnoreTimeScale
 	#region static methods
     public static TweenMark Begin(GameObject go, Vector3 scale)
     {
-        var component = go.AddComponent<TweenMark>();
+        var tween = go.AddComponent<TweenMark>();
 
-        component.curve = SlotTweenManager.get_curve(ETweenType.elemet_win);
-        component.m_scale = scale;
+        tween.curve = SlotTweenManager.get_curve(ETweenType.elemet_win);
+        tween.m_scale = scale;
         // Play time is the largest key time; an empty curve leaves it at 0, so the component is
         // destroyed on its first update.
-        foreach (var item in component.curve.keys)
+        foreach (var item in tween.curve.keys)
         {
-            if (item.time > component.playTime)
-                component.playTime = item.time;
+            if (item.time > tween.playTime)
+                tween.playTime = item.time;
         }
 
-        return component;
+        return tween;
     }
 	#endregion
 
