@@ -28,7 +28,7 @@ public class Destroy : MonoBehaviour
 		{
 			for(int i = 0; i < numParticlesAlive; i++)
 			{
-				particles[i].color = new Color32((byte)particles[i].color.r, (byte)particles[i].color.g, (byte)particles[i].color.b, (byte)(particles[i].color.a*0.1f*j));
+				particles[i].color = new Color32(particles[i].color.r, particles[i].color.g, particles[i].color.b, (byte)(particles[i].color.a*0.1f*j));
 			}
 			
 			GetComponent<ParticleSystem>().SetParticles(particles, numParticlesAlive);
