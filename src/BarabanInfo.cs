@@ -21,7 +21,7 @@ public class BarabanInfo
 
 		float screenWidth = UISlotController.instance.gameObject.GetComponent<UIPanel>().GetViewSize().x;
 		pos.x = json.ToFloat ("x") * (screenWidth/ 1006f); 
-		pos.y = json.ToFloat ("y") * 1f;
+		pos.y = json.ToFloat ("y");
 	}
 	
 	public int[] GetRandomRange(int count)
