@@ -33,15 +33,15 @@ public class ReplaceInfo
 	
 	public void MakeReplace (Dictionary<int,BarabanInfo> barabans, int count)
 	{
-		foreach (KeyValuePair<int,BarabanReplaceInfo> _object in replaces) {
+		foreach (KeyValuePair<int,BarabanReplaceInfo> _barabanReplace in replaces) {
 			if (count > 0) {
-				foreach (KeyValuePair<int,int> _cell in _object.Value.replacement) {
-					barabans[_object.Key].marks[_cell.Key] = _cell.Value;
+				foreach (KeyValuePair<int,int> _cell in _barabanReplace.Value.replacement) {
+					barabans[_barabanReplace.Key].marks[_cell.Key] = _cell.Value;
 				}
 
 			} else {
-				foreach (KeyValuePair<int,int> _cell in _object.Value.original) {
-					barabans[_object.Key].marks[_cell.Key] = _cell.Value;
+				foreach (KeyValuePair<int,int> _cell in _barabanReplace.Value.original) {
+					barabans[_barabanReplace.Key].marks[_cell.Key] = _cell.Value;
 				}
 			}
 		}
