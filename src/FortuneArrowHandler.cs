@@ -11,9 +11,9 @@ class FortuneArrowHandler : MonoBehaviour
     {
 		isTrigged = true;
 
-        Vector3 mouse_pos = UICamera.mainCamera.WorldToScreenPoint(arrowSprite.position);
+        Vector3 arrow_screen_pos = UICamera.mainCamera.WorldToScreenPoint(arrowSprite.position);
 
-        if(UICamera.mainCamera.WorldToScreenPoint(other.transform.position).x <= mouse_pos.x)
+        if(UICamera.mainCamera.WorldToScreenPoint(other.transform.position).x <= arrow_screen_pos.x)
         {
             float angle = Vector2.Angle(Vector3.down,Vector3.Normalize(other.transform.position - arrowSprite.position));
             arrowSprite.localEulerAngles = new Vector3(0,0,-angle);
