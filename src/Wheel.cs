@@ -35,8 +35,8 @@ public class Wheel : MonoBehaviour
 		int numParticlesAlive = this.Particles.GetParticles(particles);
 		for (int i = 0; i < numParticlesAlive; i++)
 		{
-			int num = UnityEngine.Random.Range(0, 256);
-			particles[i].startColor = Color.HSVToRGB((float)num / 255f, 1f, 1f);
+			int hue = UnityEngine.Random.Range(0, 256);
+			particles[i].startColor = Color.HSVToRGB(hue / 255f, 1f, 1f);
 		}
 		this.Particles.SetParticles(particles, numParticlesAlive);
 		yield return new WaitForSeconds(0.2f);
@@ -44,7 +44,6 @@ public class Wheel : MonoBehaviour
 		{
 			base.StartCoroutine(this.genarateRandomColorParcticales());
 		}
-		yield break;
 	}
 
 	/// <summary>
@@ -58,16 +57,16 @@ public class Wheel : MonoBehaviour
 	/// <summary>
 	/// The tween's end value is startAngle plus eight full turns plus the offset, so only the
 	/// offset decides where the wheel lands. For example, from startAngle 18 with BLUE1 chosen, the
-	/// offset is 18 - 9 - 18 = -9, num is 2871, and the end value 2889 reduces to 9°, inside the
+	/// offset is 18 - 9 - 18 = -9, turn is 2871, and the end value 2889 reduces to 9°, inside the
 	/// first segment.
 	/// </summary>
 	public void spinWheel()
 	{
 		this.winDescription.text = "YOU WON:";
 		this.winLabel.text = "0";
-		int num = 2880 + this.getAngleWithChance(this.startAngle);
-		float to = (float)num / 360f * 1f;
-		TweenValue tweenValue = TweenValue.Begin(base.gameObject, to, (float)(this.startAngle + num));
+		int turn = 2880 + this.getAngleWithChance(this.startAngle);
+		float duration = turn / 360f;
+		TweenValue tweenValue = TweenValue.Begin(base.gameObject, duration, this.startAngle + turn);
 		tweenValue.method = UITweener.Method.EaseOut;
 		tweenValue.target = base.transform;
 		tweenValue.customFunction = "SetValue";
@@ -80,7 +79,7 @@ public class Wheel : MonoBehaviour
 		// mid-rotation or while the win shows.
 		this.spinButton.GetComponent<BoxCollider>().enabled = false;
 		this.spinButton.SetState(UIButtonColor.State.Disabled, true);
-		this.startAngle += num;
+		this.startAngle += turn;
 	}
 
 	/// <summary>
@@ -93,80 +92,80 @@ public class Wheel : MonoBehaviour
 	{
 		startAngle %= 360;
 		Wheel.WheelWinAngle wheelWinAngle;
-		int num = UnityEngine.Random.Range(1, 101);
-		if (num <= 5)
+		int roll = UnityEngine.Random.Range(1, 101);
+		if (roll <= (int)Wheel.Chance.BLUE1)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.BLUE1;
 		}
-		else if (num <= 10)
+		else if (roll <= (int)Wheel.Chance.PURPLE1)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.PURPLE1;
 		}
-		else if (num <= 15)
+		else if (roll <= (int)Wheel.Chance.GREEN1)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.GREEN1;
 		}
-		else if (num <= 20)
+		else if (roll <= (int)Wheel.Chance.GOLD1)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.GOLD1;
 		}
-		else if (num <= 25)
+		else if (roll <= (int)Wheel.Chance.RED1)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.RED1;
 		}
-		else if (num <= 30)
+		else if (roll <= (int)Wheel.Chance.BLUE2)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.BLUE2;
 		}
-		else if (num <= 35)
+		else if (roll <= (int)Wheel.Chance.PURPLE2)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.PURPLE2;
 		}
-		else if (num <= 40)
+		else if (roll <= (int)Wheel.Chance.GREEN2)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.GREEN2;
 		}
-		else if (num <= 45)
+		else if (roll <= (int)Wheel.Chance.GOLD2)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.GOLD2;
 		}
-		else if (num <= 50)
+		else if (roll <= (int)Wheel.Chance.RED2)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.RED2;
 		}
-		else if (num <= 55)
+		else if (roll <= (int)Wheel.Chance.BLUE3)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.BLUE3;
 		}
-		else if (num <= 60)
+		else if (roll <= (int)Wheel.Chance.PURPLE3)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.PURPLE3;
 		}
-		else if (num <= 65)
+		else if (roll <= (int)Wheel.Chance.GREEN3)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.GREEN3;
 		}
-		else if (num <= 70)
+		else if (roll <= (int)Wheel.Chance.GOLD3)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.GOLD3;
 		}
-		else if (num <= 75)
+		else if (roll <= (int)Wheel.Chance.RED3)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.RED3;
 		}
-		else if (num <= 80)
+		else if (roll <= (int)Wheel.Chance.BLUE4)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.BLUE4;
 		}
-		else if (num <= 85)
+		else if (roll <= (int)Wheel.Chance.PURPLE4)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.PURPLE4;
 		}
-		else if (num <= 90)
+		else if (roll <= (int)Wheel.Chance.GREEN4)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.GREEN4;
 		}
-		else if (num <= 95)
+		else if (roll <= (int)Wheel.Chance.GOLD4)
 		{
 			wheelWinAngle = Wheel.WheelWinAngle.GOLD4;
 		}
@@ -191,93 +190,93 @@ public class Wheel : MonoBehaviour
 	{
 		this.spinButton.GetComponent<BoxCollider>().enabled = false;
 		this.spinButton.SetState(UIButtonColor.State.Disabled, true);
-		int num = 0;
+		int prize = 0;
 		if (this.spiningWheel.transform.localEulerAngles.z < 18f)
 		{
-			num = this.winAmounts[0];
+			prize = this.winAmounts[0];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 36f)
 		{
-			num = this.winAmounts[1];
+			prize = this.winAmounts[1];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 54f)
 		{
-			num = this.winAmounts[2];
+			prize = this.winAmounts[2];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 72f)
 		{
-			num = this.winAmounts[3];
+			prize = this.winAmounts[3];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 90f)
 		{
-			num = this.winAmounts[4];
+			prize = this.winAmounts[4];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 108f)
 		{
-			num = this.winAmounts[5];
+			prize = this.winAmounts[5];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 126f)
 		{
-			num = this.winAmounts[6];
+			prize = this.winAmounts[6];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 144f)
 		{
-			num = this.winAmounts[7];
+			prize = this.winAmounts[7];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 162f)
 		{
-			num = this.winAmounts[8];
+			prize = this.winAmounts[8];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 180f)
 		{
-			num = this.winAmounts[9];
+			prize = this.winAmounts[9];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 198f)
 		{
-			num = this.winAmounts[10];
+			prize = this.winAmounts[10];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 216f)
 		{
-			num = this.winAmounts[11];
+			prize = this.winAmounts[11];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 234f)
 		{
-			num = this.winAmounts[12];
+			prize = this.winAmounts[12];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 252f)
 		{
-			num = this.winAmounts[13];
+			prize = this.winAmounts[13];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 270f)
 		{
-			num = this.winAmounts[14];
+			prize = this.winAmounts[14];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 288f)
 		{
-			num = this.winAmounts[15];
+			prize = this.winAmounts[15];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 306f)
 		{
-			num = this.winAmounts[16];
+			prize = this.winAmounts[16];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 324f)
 		{
-			num = this.winAmounts[17];
+			prize = this.winAmounts[17];
 		}
 		else if (this.spiningWheel.transform.localEulerAngles.z <= 342f)
 		{
-			num = this.winAmounts[18];
+			prize = this.winAmounts[18];
 		}
 		else
 		{
-			num = this.winAmounts[19];
+			prize = this.winAmounts[19];
 		}
 		// Doubles the prize when get_if_double_bonuses_expire returns false, the same rule
 		// initLabels applies, so the credit matches the label.
-		num = ((!World.player.get_if_double_bonuses_expire()) ? (num * 2) : num);
-		World.player.update_monets(num);
+		prize = ((!World.player.get_if_double_bonuses_expire()) ? (prize * 2) : prize);
+		World.player.update_monets(prize);
 		SoundManager.PlayFX("sfx_alchemy_game_over");
-		this.winLabel.text = num.ToString();
+		this.winLabel.text = prize.ToString();
 		// Clears the flag a previous close set; otherwise the colour coroutine would stop after
 		// one pass.
 		this.stopGenarate = false;
@@ -298,16 +297,15 @@ public class Wheel : MonoBehaviour
 	/// </summary>
 	private void LockAllButtons(Transform trans)
 	{
-		foreach (object obj in trans)
+		foreach (Transform child in trans)
 		{
-			Transform transform = (Transform)obj;
-			if (transform.GetComponent<BoxCollider>())
+			if (child.GetComponent<BoxCollider>())
 			{
-				transform.GetComponent<BoxCollider>().enabled = false;
+				child.GetComponent<BoxCollider>().enabled = false;
 			}
-			if (transform.childCount > 0)
+			if (child.childCount > 0)
 			{
-				this.LockAllButtons(transform);
+				this.LockAllButtons(child);
 			}
 		}
 	}
@@ -317,16 +315,15 @@ public class Wheel : MonoBehaviour
 	/// </summary>
 	private void UnlockAllButtons(Transform trans)
 	{
-		foreach (object obj in trans)
+		foreach (Transform child in trans)
 		{
-			Transform transform = (Transform)obj;
-			if (transform.GetComponent<BoxCollider>())
+			if (child.GetComponent<BoxCollider>())
 			{
-				transform.GetComponent<BoxCollider>().enabled = true;
+				child.GetComponent<BoxCollider>().enabled = true;
 			}
-			if (transform.childCount > 0)
+			if (child.childCount > 0)
 			{
-				this.UnlockAllButtons(transform);
+				this.UnlockAllButtons(child);
 			}
 		}
 	}
@@ -421,7 +418,6 @@ public class Wheel : MonoBehaviour
 		TweenPosition tp = TweenPosition.Begin(base.gameObject, 0.5f, this.startPos);
 		tp.eventReceiver = base.gameObject;
 		tp.callWhenFinished = "endCloseWheel";
-		yield break;
 	}
 
 	/// <summary>
