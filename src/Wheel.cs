@@ -353,46 +353,46 @@ public class Wheel : MonoBehaviour
 	/// </summary>
 	private void initLabels()
 	{
-		double num = GameData.max_bet(World.player.get_level()) * GameData.max_lines(World.player.get_level());
-		double num2 = (num + 10.0 * Math.Sqrt(num)) * 10.0 / (num * 10.0);
-		num2 = Math.Round(Math.Round(Math.Round(num2) * (num * 10.0), 0));
+		double maxTotalBet = GameData.max_bet(World.player.get_level()) * GameData.max_lines(World.player.get_level());
+		double basePrize = (maxTotalBet + 10.0 * Math.Sqrt(maxTotalBet)) * 10.0 / (maxTotalBet * 10.0);
+		basePrize = Math.Round(Math.Round(Math.Round(basePrize) * (maxTotalBet * 10.0), 0));
 		this.winAmounts = new int[]
 		{
-			(int)(num2 * 5.0),
-			(int)num2,
-			(int)(num2 * 10.0),
-			(int)num2,
-			(int)(num2 * 5.0),
-			(int)num2,
-			(int)(num2 * 5.0),
-			(int)num2,
-			(int)(num2 * 5.0),
-			(int)num2,
-			(int)(num2 * 5.0),
-			(int)num2,
-			(int)(num2 * 10.0),
-			(int)num2,
-			(int)(num2 * 20.0),
-			(int)num2,
-			(int)(num2 * 5.0),
-			(int)(num2 * 10.0),
-			(int)num2,
-			(int)num2
+			(int)(basePrize * 5.0),
+			(int)basePrize,
+			(int)(basePrize * 10.0),
+			(int)basePrize,
+			(int)(basePrize * 5.0),
+			(int)basePrize,
+			(int)(basePrize * 5.0),
+			(int)basePrize,
+			(int)(basePrize * 5.0),
+			(int)basePrize,
+			(int)(basePrize * 5.0),
+			(int)basePrize,
+			(int)(basePrize * 10.0),
+			(int)basePrize,
+			(int)(basePrize * 20.0),
+			(int)basePrize,
+			(int)(basePrize * 5.0),
+			(int)(basePrize * 10.0),
+			(int)basePrize,
+			(int)basePrize
 		};
-		bool flag = !World.player.get_if_double_bonuses_expire();
+		bool doubled = !World.player.get_if_double_bonuses_expire();
 		// winAmountsLabels must not exceed the 20 entries of winAmounts.
 		for (int i = 0; i < this.winAmountsLabels.Length; i++)
 		{
-			int num3 = (!flag) ? this.winAmounts[i] : (this.winAmounts[i] * 2);
-			string text = string.Empty;
+			int amount = (!doubled) ? this.winAmounts[i] : (this.winAmounts[i] * 2);
+			string digits = string.Empty;
 			// Stacks the digits one per line, so 2000 becomes "2\n0\n0\n0" once the trailing
 			// newline is removed.
-			foreach (char c in num3.ToString())
+			foreach (char c in amount.ToString())
 			{
-				text = text + c + "\n";
+				digits = digits + c + "\n";
 			}
-			text = text.Remove(text.Length - 1, 1);
-			this.winAmountsLabels[i].text = text;
+			digits = digits.Remove(digits.Length - 1, 1);
+			this.winAmountsLabels[i].text = digits;
 		}
 	}
 
