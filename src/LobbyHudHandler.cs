@@ -39,10 +39,10 @@ public class LobbyHudHandler : MonoBehaviour
 		}
 		if (expProgress != null)
 		{
-			float num = GameData.experience_for_levelup(World.player.get_level());
+			float levelExperience = GameData.experience_for_levelup(World.player.get_level());
 			// The bar shows progress within the current level as a fraction from 0 to 1, e.g. 150
 			// experience of 300 needed gives 0.5.
-			expProgress.value = World.player.get_experience() / num;
+			expProgress.value = World.player.get_experience() / levelExperience;
 		}
 		if (labelGemsCount != null)
 		{
@@ -71,12 +71,12 @@ public class LobbyHudHandler : MonoBehaviour
 	{
 		if ((bool)expProgress)
 		{
-			float num = GameData.experience_for_levelup(World.player.get_level());
+			float levelExperience = GameData.experience_for_levelup(World.player.get_level());
 			// Both ends are divided by the current level's requirement, so old 150 and new 240 of
 			// 300 tween the bar from 0.5 to 0.8.
-			float value = oldValue / num;
-			float value2 = newValue / num;
-			TweenValue tweenValue = TweenValue.BeginUISlider(expProgress.gameObject, expProgress.transform, 0.8f, value, value2);
+			float oldProgress = oldValue / levelExperience;
+			float newProgress = newValue / levelExperience;
+			TweenValue tweenValue = TweenValue.BeginUISlider(expProgress.gameObject, expProgress.transform, 0.8f, oldProgress, newProgress);
 			// Sparkles are lit only on a gain. The tween then calls
 			// OnPlayerExperienceIsFinishChanging by name on this object, so renaming that method
 			// leaves the sparkles lit.
