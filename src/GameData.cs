@@ -23,7 +23,7 @@ public class GameData
 	
 	public static float max_bet(int level)
 	{
-		return 5 * level * 1.0f;
+		return 5 * level;
 	}
 	
 	public static float levelup_bonus(int level)
@@ -38,7 +38,7 @@ public class GameData
 	
 	public static float revard_for_levelup(int level)
 	{
-		return 250.0f * (float)level;
+		return 250.0f * level;
 	}
 	
 	public static float experience_for_levelup(int level)
@@ -65,7 +65,7 @@ public class GameData
 		if (num > 6)
 			num = 6;
 		
-		return min_bet(level) * m_bet_steps[num] * 1.0f;
+		return min_bet(level) * m_bet_steps[num];
 	}
 
     public static int[] ach_levels = new int[] {6000,10000, 16000, 25000, 47000, 64000, 88000, 100000, 150000, 200000, 250000, 300000, 500000, 700000, 900000, 
@@ -76,28 +76,28 @@ public class GameData
 
 	public static float next_bet(float bet, int level) 
 	{
-		int num = Mathf.RoundToInt(bet / min_bet(level));
-		int index = System.Array.IndexOf(m_bet_steps, num);
+		int step = Mathf.RoundToInt(bet / min_bet(level));
+		int index = System.Array.IndexOf(m_bet_steps, step);
 		if (index == m_bet_steps.Length - 1 || bet >= max_bet(level))
 			index = 0;
 		
 		if (index == -1)
 			return max_bet(level);
 		
-		return min_bet(level) * m_bet_steps[index + 1] * 1.0f;
+		return min_bet(level) * m_bet_steps[index + 1];
 	}
 	
 	public static float previous_bet(float bet, int level) 
 	{
-		int num = Mathf.RoundToInt(bet / min_bet(level));
-		int index = System.Array.IndexOf(m_bet_steps, num);
+		int step = Mathf.RoundToInt(bet / min_bet(level));
+		int index = System.Array.IndexOf(m_bet_steps, step);
 		if (index == -1 || bet <= min_bet(level))
 			index = 0;
 		
 		if (index == 0)
 			return max_bet(level);
 		
-		return min_bet(level) * m_bet_steps[index - 1] * 1.0f;
+		return min_bet(level) * m_bet_steps[index - 1];
 	}
 	
 	public static int museum_bonus()
@@ -106,10 +106,10 @@ public class GameData
 		
 		int level = World.player.get_level();
 		
-		if (level >= 5) value = 1000;
-		if (level >= 10) value = 2000;
-		if (level >= 15) value = 3000;
-		if (level >= 20) value = 5000;
+		if (level >= Player.LEVEL_5) value = 1000;
+		if (level >= Player.LEVEL_10) value = 2000;
+		if (level >= Player.LEVEL_15) value = 3000;
+		if (level >= Player.LEVEL_20) value = 5000;
 		
 		return value;
 	}
