@@ -396,14 +396,14 @@ public abstract class Player
 
 	public virtual void reset_next_wheel_time()
 	{
-		m_next_wheel_time = DateTime.Now.AddHours(24.0);
+		m_next_wheel_time = DateTime.Now.AddHours(GameData.WHEEL_HOURS);
 	}
 
 	public virtual void reset_next_bonus_time(bool qa)
 	{
 		// With qa the bonus time is the current moment; otherwise it is three hours away, and that
 		// gap becomes NotificationUtils' reminder delay.
-		m_next_bonus_time = ((!qa) ? DateTime.Now.AddHours(3.0) : DateTime.Now);
+		m_next_bonus_time = ((!qa) ? DateTime.Now.AddHours(GameData.BONUS_HOURS) : DateTime.Now);
 	}
 
 	public virtual float update_monets(float value)
