@@ -31,12 +31,12 @@ public class SlotTweenScale : IgnoreTimeScale
 
 	public static SlotTweenScale Begin(GameObject go, ETweenType type, Vector3 scale)
 	{
-		var component = go.AddComponent<SlotTweenScale>();
+		var tween = go.AddComponent<SlotTweenScale>();
 
-		component.curve = SlotTweenManager.get_curve(type);
-		component.m_scale = scale;
-		component.playTime = component.curve[component.curve.length - 1].time;
+		tween.curve = SlotTweenManager.get_curve(type);
+		tween.m_scale = scale;
+		tween.playTime = tween.curve[tween.curve.length - 1].time;
 
-		return component;
+		return tween;
 	}
 }
