@@ -191,79 +191,79 @@ public class Wheel : MonoBehaviour
 		this.spinButton.GetComponent<BoxCollider>().enabled = false;
 		this.spinButton.SetState(UIButtonColor.State.Disabled, true);
 		int prize = 0;
-		if (this.spiningWheel.transform.localEulerAngles.z < 18f)
+		if (this.spiningWheel.transform.localEulerAngles.z < (int)Wheel.WheelWinAngle.BLUE1)
 		{
 			prize = this.winAmounts[0];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 36f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.PURPLE1)
 		{
 			prize = this.winAmounts[1];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 54f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.GREEN1)
 		{
 			prize = this.winAmounts[2];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 72f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.GOLD1)
 		{
 			prize = this.winAmounts[3];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 90f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.RED1)
 		{
 			prize = this.winAmounts[4];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 108f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.BLUE2)
 		{
 			prize = this.winAmounts[5];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 126f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.PURPLE2)
 		{
 			prize = this.winAmounts[6];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 144f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.GREEN2)
 		{
 			prize = this.winAmounts[7];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 162f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.GOLD2)
 		{
 			prize = this.winAmounts[8];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 180f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.RED2)
 		{
 			prize = this.winAmounts[9];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 198f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.BLUE3)
 		{
 			prize = this.winAmounts[10];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 216f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.PURPLE3)
 		{
 			prize = this.winAmounts[11];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 234f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.GREEN3)
 		{
 			prize = this.winAmounts[12];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 252f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.GOLD3)
 		{
 			prize = this.winAmounts[13];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 270f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.RED3)
 		{
 			prize = this.winAmounts[14];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 288f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.BLUE4)
 		{
 			prize = this.winAmounts[15];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 306f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.PURPLE4)
 		{
 			prize = this.winAmounts[16];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 324f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.GREEN4)
 		{
 			prize = this.winAmounts[17];
 		}
-		else if (this.spiningWheel.transform.localEulerAngles.z <= 342f)
+		else if (this.spiningWheel.transform.localEulerAngles.z <= (int)Wheel.WheelWinAngle.GOLD4)
 		{
 			prize = this.winAmounts[18];
 		}
